@@ -1,0 +1,5 @@
+[System.Serializable]
+public class VideoResultModel
+{
+    public string msg;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class WaimaiModel
+{
+    public WaimaiDetailModel waimaiImgUrl;
+}
