@@ -48,6 +48,7 @@ public class GodCash : MonoBehaviour
         {
             ExitAction();
         });
+        Messenger.AddListener(MessageEventDef.GodCashList.ToString(), RequestListData);
         RequestListData();
     }
 

@@ -223,6 +223,7 @@ public class MainTopArea : BasePanel
     {
         yield return new WaitForSeconds(2);
         newScore = newScore + money;
+        mScoreSequence = DOTween.Sequence();
         mScoreSequence.Append(DOTween.To((value) =>
         {
             moneyTxt.text = value.ToString() + "元";

@@ -1,4 +1,3 @@
-using LS;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
