@@ -90,7 +90,9 @@ namespace Host
         {
             var go = Go(name, null, typeof(Image), typeof(AutoDestroy));
             var anim = Add<Animator>(go);
-            anim.runtimeAnimatorController = Animations(new AnimationClip(name, length));
+            var clip = new AnimationClip(name, length);
+            clip.AddEvent(new AnimationEvent { time = length, functionName = "DestroySelf" });
+            anim.runtimeAnimatorController = Animations(clip);
             return go;
         }
 

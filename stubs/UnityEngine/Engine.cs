@@ -243,14 +243,14 @@ namespace UnityEngine
                 foreach (var g in all)
                     foreach (var c in g.components.ToList())
                         if (c is MonoBehaviour m && m.awoken && !m.destroyed) Call(m, "OnDestroy");
+                var p = go.transform.m_Parent;
+                if (p != null) p.children.Remove(go.transform);
+                else roots.Remove(go);
                 foreach (var g in all)
                 {
                     foreach (var c in g.components) { c.destroyed = true; if (c is MonoBehaviour m) StopCoroutines(m, null); }
                     g.destroyed = true;
                 }
-                var p = go.transform.m_Parent;
-                if (p != null) p.children.Remove(go.transform);
-                else roots.Remove(go);
             }
             else if (obj is Component c)
             {
@@ -261,8 +261,8 @@ namespace UnityEngine
                     if (m.awoken) Call(m, "OnDestroy");
                     StopCoroutines(m, null);
                 }
-                c.destroyed = true;
                 c.gameObject.components.Remove(c);
+                c.destroyed = true;
             }
             else obj.destroyed = true;
         }

@@ -222,7 +222,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        internal static void Reset() { rng = new System.Random(); }
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>int: max exclusive.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
