@@ -22,16 +22,21 @@ namespace Host
             sub.Top = top.transform;
             var desk = DeskArea(t, top, sub);
             sub.Desk = desk.transform;
+            At(top.transform, 0, 800);
+            At(desk.transform, 0, 550);
 
             Person(t);
             sub.ItemsBg = Image(t, "ItemsBg");
+            At(sub.ItemsBg.transform, 0, -520);
             var items = Image(t, "ItemRoot");
+            At(items.transform, -288, -790);
             items.enabled = false;
             Go("CubeRoot", items.transform);
             Go("EffectRoot", items.transform);
 
             var bottom = BottomArea(t);
             sub.Bottom = bottom.transform;
+            At(bottom.transform, 0, -880);
             sub.levelTxt = bottom.transform.Find("LevelTxt").GetComponent<Text>();
 
             Fly(t);
@@ -49,6 +54,7 @@ namespace Host
             top.IconImage = Image(head.transform, "IconImage");
             top.levelTxt = Text(go.transform, "levelTxt", "关卡1");
             var red = Button(go.transform, "RedBtn");
+            At(red.transform, 300, 0);
             top.moneyTxt = Text(red.transform, "moneyTxt", "0元");
             top.addTxt = Text(red.transform, "addTxt", "");
             fight.redPoint = Go("redPoint", red.transform).transform;
@@ -137,6 +143,11 @@ namespace Host
                 Add<GamePoint>(p);
                 fly.points.Add(p.transform);
             }
+        }
+
+        static void At(Transform t, float x, float y)
+        {
+            t.localPosition = new Vector3(x, y, 0);
         }
 
         static void Coins(Transform parent)

@@ -109,6 +109,7 @@ namespace Host
             var go = Go(name, null, typeof(SkeletonGraphic));
             var ruby = Add<RubyScript>(go);
             var bubble = Image(go.transform, "Bubble");
+            bubble.transform.localPosition = new Vector3(0, 250, 0);
             ruby.foodImage = Image(bubble.transform, "foodImage");
             ruby.contentTxt = Text(bubble.transform, "contentTxt");
             ruby.iconImage = Image(bubble.transform, "iconImage", "Images/Other/tick");

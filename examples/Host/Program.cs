@@ -95,44 +95,67 @@ namespace Host
             return SceneManager.GetActiveScene().GetRootGameObjects();
         }
 
-        // PATH is the hierarchy path from the root object, e.g. Canvas/FightWindow/ItemRoot.
+        // PATH is the hierarchy path from the root object, e.g. Canvas/FightWindow/ItemRoot; a part
+        // "name#k" is the k-th (from 0) of several siblings with that name.
         static GameObject Find(string path)
         {
             var names = path.Split('/');
-            Transform cur = null;
+            var roots = new List<Transform>();
             foreach (var root in Roots())
-            {
-                if (Same(root.name, names[0]) && (cur == null || !cur.gameObject.activeSelf))
-                    cur = root.transform;
-            }
+                roots.Add(root.transform);
+            var cur = Pick(roots, names[0]);
             for (int i = 1; i < names.Length && cur != null; i++)
             {
-                Transform next = null;
+                var children = new List<Transform>();
                 for (int c = 0; c < cur.childCount; c++)
-                {
-                    var child = cur.GetChild(c);
-                    if (Same(child.name, names[i]) && (next == null || !next.gameObject.activeSelf))
-                        next = child;
-                }
-                cur = next;
+                    children.Add(cur.GetChild(c));
+                cur = Pick(children, names[i]);
             }
             return cur == null ? null : cur.gameObject;
         }
 
-        static bool Same(string name, string wanted)
+        // Without "#k", the first active one of that name, else the first.
+        static Transform Pick(List<Transform> list, string part)
         {
-            return name == wanted || name == wanted + "(Clone)";
+            int k = -1;
+            var hash = part.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(part.Substring(hash + 1), out k))
+                part = part.Substring(0, hash);
+            var same = list.FindAll(t => t.name == part || t.name == part + "(Clone)");
+            if (k >= 0)
+                return k < same.Count ? same[k] : null;
+            var active = same.Find(t => t.gameObject.activeSelf);
+            return active != null ? active : same.Count > 0 ? same[0] : null;
         }
 
-        // Active objects, one a line, indented, with their texts and sprites.
+        // Active objects, one a line, indented: name (#k when siblings share it), local position
+        // when not zero, Text and InputField texts, Image sprite names, buttons.
         static void Show(Transform t, int depth)
         {
             if (!t.gameObject.activeSelf)
                 return;
             var sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+            var parent = t.parent;
+            if (parent != null)
+            {
+                int index = 0, count = 0;
+                for (int i = 0; i < parent.childCount; i++)
+                {
+                    if (parent.GetChild(i).name != t.name)
+                        continue;
+                    if (parent.GetChild(i) == t)
+                        index = count;
+                    count++;
+                }
+                if (count > 1)
+                    sb.Append('#').Append(index);
+            }
+            var pos = t.localPosition;
+            if (pos != Vector3.zero)
+                sb.Append(" @").Append(Mathf.RoundToInt(pos.x)).Append(',').Append(Mathf.RoundToInt(pos.y));
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled)
-                sb.Append(" \"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"');
+                sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
             var input = t.GetComponent<InputField>();
             if (input != null)
                 sb.Append(" input:\"").Append(input.text).Append('"');

@@ -23,9 +23,13 @@ namespace Host
             var camera = new GameObject("Main Camera");
             Add<Camera>(camera);
             camera.tag = "MainCamera";
-            Add<PostEffects>(camera);
-            Add<ScreenEffectScript>(camera);
-            Add<ScreenRot>(camera);
+            var blur = Add<PostEffects>(camera);
+            blur.shader = Shader.Find("Custom/Blur");
+            blur.material = new Material(blur.shader);
+            var screen = Add<ScreenEffectScript>(camera);
+            screen.shader = Shader.Find("Custom/ScreenEffect");
+            screen.material = new Material(screen.shader);
+            Add<ScreenRot>(camera).mtl = new Material(Shader.Find("Custom/ScreenRot"));
             var canvas = Go("Canvas", null, typeof(Canvas));
             Add<MainCanvas>(canvas);
             Add<GameRoot>(canvas);
