@@ -17,6 +17,8 @@ namespace Host
             var sub = Add<FightSubManager>(go);
             var t = go.transform;
 
+            // Laid out on the 1080 x 1920 screen, centre at 0,0; coins, stars and dishes fly between
+            // these positions.
             sub.TopBg = Image(t, "TopBg", "Images/Other/level_bg_0");
             var top = TopArea(t, fight);
             sub.Top = top.transform;
@@ -28,6 +30,7 @@ namespace Host
             Person(t);
             sub.ItemsBg = Image(t, "ItemsBg");
             At(sub.ItemsBg.transform, 0, -520);
+            // Board cell (i, j) sits at (i * 115, j * 109) under ItemRoot/CubeRoot.
             var items = Image(t, "ItemRoot");
             At(items.transform, -288, -790);
             items.enabled = false;
@@ -118,10 +121,11 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 var p = Go(names[i], go.transform).transform;
-                p.localPosition = new Vector3(x[i], 300, 0);
+                At(p, x[i], 300);
                 person.points.Add(p);
             }
-            person.FlyRoot = parent.Find("FlyRoot") != null ? parent.Find("FlyRoot") : Go("FlyRoot", parent).transform;
+            // Dishes fly to the customers above the board, under the FlyRoot object.
+            person.FlyRoot = Child(parent, "FlyRoot").transform;
         }
 
         // The flying heart: points[5] is its start, points[0..4] its loop.

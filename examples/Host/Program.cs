@@ -14,14 +14,17 @@ namespace Host
     public static class Program
     {
         const float FramesAfterCommand = 0.5f;
+        static bool quit;
 
         public static void Main()
         {
+            // Application.Quit (declining the agreement) ends the player.
+            Application.quitting += () => quit = true;
             Game.Register();
             SceneManager.LoadScene(0);
             Engine.Run(FramesAfterCommand);
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!quit && (line = Console.ReadLine()) != null)
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))

@@ -20,7 +20,11 @@ namespace UnityEngine
         public bool logEnabled = true;
         public void Log(object message) { if (logEnabled) Console.WriteLine(message); }
         public void Log(string tag, object message) => Log(tag + ": " + message);
-        public void Log(LogType logType, object message) => Log(logType == LogType.Log ? message : logType + ": " + message);
+        public void Log(LogType logType, object message)
+        {
+            Log(logType == LogType.Log ? message : logType + ": " + message);
+            Application.RaiseLog(message + "", logType);
+        }
     }
 
     /// <summary>Writes to standard output.</summary>
@@ -93,7 +97,11 @@ namespace UnityEngine
         /// <summary>The setting PERSISTENT_DATA_PATH, else a folder under the temp dir.</summary>
         public static string persistentDataPath
             => Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") is string p && p != "" ? p : Path.Combine(Path.GetTempPath(), "standin-unity");
-        public static void Quit() { Console.WriteLine("[app] Quit"); }
+        public static event Action quitting;
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string message, LogType type) => logMessageReceived?.Invoke(message, "", type);
+        public static void Quit() { Console.WriteLine("[app] Quit"); quitting?.Invoke(); }
         public static void OpenURL(string url) { Console.WriteLine("[app] OpenURL " + url); }
     }
 
