@@ -52,6 +52,11 @@ public class GodCash : MonoBehaviour
         RequestListData();
     }
 
+    private void OnDestroy()
+    {
+        Messenger.RemoveListener(MessageEventDef.GodCashList.ToString(), RequestListData);
+    }
+
     public void ExitAction()
     {
         // Hiding waits for the slide-out to finish. Before launch completes, the next popup is
