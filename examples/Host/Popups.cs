@@ -59,7 +59,7 @@ namespace Host
                     s.points.Add(p.transform);
                 }
                 s.RateArrow = Image(rate, "RateArrow").gameObject;
-                s.RateTxt = Text(bg, "RateTxt", "<color=#F5B600>2倍</color>");
+                s.RateTxt = Text(bg, "RateTxt");
                 Button(bg, "GetBtn", s, "PlayVideo");
             });
 
