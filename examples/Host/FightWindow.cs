@@ -159,6 +159,8 @@ namespace Host
             var coin = Add<LSCoinAnimation>(Go("LSCoinAnimation", parent));
             coin.mCoinPrefab = new[] { Resources.Load<GameObject>("Prefabs/Other/Coin") };
             coin.mMoveSpeedCurve = AnimationCurve.Linear(0, 1, 1, 1);
+            // Distances here are canvas pixels: this speed gives about a second's flight to the red point.
+            coin.mMoveSpeed = 1000;
         }
 
         // The guide: GuideBg with its texts; the hole mask comes from "Prefabs/Other/HoleMask".
