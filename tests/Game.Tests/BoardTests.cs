@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Sets the board of HandleFightWindow.Ins through its private itemArr and taps its tiles.</summary>
-static class Board
+static class TestBoard
 {
     public static CubeItem[,] Arr => Harness.Field<CubeItem[,]>(HandleFightWindow.Ins, "itemArr");
 
@@ -59,18 +59,18 @@ public class BoardTests
     public void TapClearsAGroupAndRefillsButNotALoneTile()
     {
         Harness.Play();
-        Assert.True(Board.HasMove());
-        var old = Board.Set();
-        Board.Icons(2, 0, 4, 0, 5);
-        Board.Icons(3, 2, 0, 2, 1, 3, 1);
+        Assert.True(TestBoard.HasMove());
+        var old = TestBoard.Set();
+        TestBoard.Icons(2, 0, 4, 0, 5);
+        TestBoard.Icons(3, 2, 0, 2, 1, 3, 1);
         var tiles = old.Cast<CubeItem>().ToList();
 
-        Board.Tap(old[4, 4]);
-        Assert.Equal(tiles, Board.Arr.Cast<CubeItem>());
+        TestBoard.Tap(old[4, 4]);
+        Assert.Equal(tiles, TestBoard.Arr.Cast<CubeItem>());
         Assert.All(tiles, t => Assert.True(t != null));
 
-        Board.Tap(old[2, 1]);
-        var now = Board.Arr;
+        TestBoard.Tap(old[2, 1]);
+        var now = TestBoard.Arr;
         Assert.Equal(36, Harness.Tiles().Count);
         Assert.True(old[2, 0] == null && old[2, 1] == null && old[3, 1] == null);
         Assert.Same(old[2, 2], now[2, 0]);
@@ -79,7 +79,7 @@ public class BoardTests
         Assert.DoesNotContain(now[3, 5], tiles);
 
         CubeItem a = now[0, 5], b = now[0, 4];
-        Board.Tap(a);
+        TestBoard.Tap(a);
         Assert.True(a == null && b == null);
         Assert.Empty(Harness.Exceptions);
     }
@@ -88,13 +88,13 @@ public class BoardTests
     public void GroupFollowsNeighboursAndSurvivorsFallByTheClearedBelow()
     {
         Harness.Play();
-        var old = Board.Set();
-        Board.Icons(2, 0, 4, 0, 5, 5, 4, 5, 5);
+        var old = TestBoard.Set();
+        TestBoard.Icons(2, 0, 4, 0, 5, 5, 4, 5, 5);
         // A U of five (column 1 keeps (1,1) between two cleared cells); (0,1) and (3,3) touch it only diagonally.
-        Board.Icons(3, 1, 0, 2, 0, 2, 1, 2, 2, 1, 2, 0, 1, 3, 3);
-        Board.Tap(old[1, 0]);
+        TestBoard.Icons(3, 1, 0, 2, 0, 2, 1, 2, 2, 1, 2, 0, 1, 3, 3);
+        TestBoard.Tap(old[1, 0]);
 
-        var now = Board.Arr;
+        var now = TestBoard.Arr;
         Assert.True(old[1, 0] == null && old[2, 0] == null && old[2, 1] == null && old[2, 2] == null && old[1, 2] == null);
         Assert.Same(old[0, 1], now[0, 1]);
         Assert.Same(old[3, 3], now[3, 3]);
@@ -121,17 +121,17 @@ public class BoardTests
     public void BombClearsItsSquareAndLightningItsRowAndColumnButNotOtherSpecials()
     {
         Harness.Play();
-        var old = Board.Set();
-        Board.Icons(5, 2, 2);
-        Board.Icons(6, 3, 3);
-        Board.Tap(old[2, 2]);
+        var old = TestBoard.Set();
+        TestBoard.Icons(5, 2, 2);
+        TestBoard.Icons(6, 3, 3);
+        TestBoard.Tap(old[2, 2]);
         Cleared(old, (x, y) => Math.Abs(x - 2) <= 1 && Math.Abs(y - 2) <= 1 && !(x == 3 && y == 3));
 
         Engine.Run(1.5f);
-        old = Board.Set();
-        Board.Icons(6, 1, 4);
-        Board.Icons(5, 1, 0, 4, 4);
-        Board.Tap(old[1, 4]);
+        old = TestBoard.Set();
+        TestBoard.Icons(6, 1, 4);
+        TestBoard.Icons(5, 1, 0, 4, 4);
+        TestBoard.Tap(old[1, 4]);
         Cleared(old, (x, y) => (x == 1 || y == 4) && !(x == 1 && y == 0) && !(x == 4 && y == 4));
         Assert.Equal(36, Harness.Tiles().Count);
         Assert.Empty(Harness.Exceptions);
@@ -148,16 +148,16 @@ public class BoardTests
     public void NoMoveLeftReshufflesTheBoard()
     {
         Harness.Play();
-        var old = Board.Set();
-        Board.Icons(2, 4, 5, 5, 5);
+        var old = TestBoard.Set();
+        TestBoard.Icons(2, 4, 5, 5, 5);
         // The two new tiles roll 2 and 3, never copying the tile below: no move is left.
-        Board.SetField(HandleFightWindow.Ins, "rd", new Dice(0, 99, 2, 0, 99, 3));
-        Board.Tap(old[4, 5], 0.1f);
-        Assert.Equal(2, Board.Arr[4, 5].iconIndex);
-        Assert.False(Board.HasMove());
+        TestBoard.SetField(HandleFightWindow.Ins, "rd", new Dice(0, 99, 2, 0, 99, 3));
+        TestBoard.Tap(old[4, 5], 0.1f);
+        Assert.Equal(2, TestBoard.Arr[4, 5].iconIndex);
+        Assert.False(TestBoard.HasMove());
 
         Engine.Run(1.5f);
-        Assert.True(Board.HasMove());
+        Assert.True(TestBoard.HasMove());
         Assert.Empty(Harness.Exceptions);
     }
 
@@ -171,10 +171,10 @@ public class BoardTests
         for (int i = 0; i < HandleFightWindow.Ins.clearRed; i++)
         {
             Assert.Null(Harness.Find("Canvas/RedToast"));
-            var arr = Board.Set(other[0], other[1]);
-            Board.Icons(icons[0], 0, 4, 0, 5);
-            Board.Tap(arr[3, 3]);
-            Board.Tap(arr[0, 5], 1.6f);
+            var arr = TestBoard.Set(other[0], other[1]);
+            TestBoard.Icons(icons[0], 0, 4, 0, 5);
+            TestBoard.Tap(arr[3, 3]);
+            TestBoard.Tap(arr[0, 5], 1.6f);
         }
         Harness.WaitFor("Canvas/RedToast");
         Assert.Equal(0, GameRoot.Instance.redType);

@@ -13,10 +13,10 @@ public class CustomerTests
     {
         var r = Customers().First(c => !c.isFinish);
         var other = Enumerable.Range(0, 4).Where(i => i != r.dishIdx).ToList();
-        var arr = Board.Set(other[0], other[1]);
+        var arr = TestBoard.Set(other[0], other[1]);
         n = n > 0 ? n : Math.Max(2, r.dishesCount - r.currentCount);
-        for (int x = 0; x < n; x++) Board.Icons(r.dishIdx, x, 0);
-        Board.Tap(arr[0, 0]);
+        for (int x = 0; x < n; x++) TestBoard.Icons(r.dishIdx, x, 0);
+        TestBoard.Tap(arr[0, 0]);
         return r;
     }
 
@@ -81,7 +81,7 @@ public class CustomerTests
 
         // The fourth level of a set always changes it; this level needs only two more exits.
         person.addLevel = 3;
-        Board.SetField(person, "finishCount", Harness.Field<int>(person, "customerCount") - 1);
+        TestBoard.SetField(person, "finishCount", Harness.Field<int>(person, "customerCount") - 1);
         Assert.Equal(2, PlayLevel());
         Assert.Equal((caipin + 4) % 12, GameManager.Instance().caipinIdx);
         Assert.Equal(0, person.addLevel);

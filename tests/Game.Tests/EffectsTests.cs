@@ -26,6 +26,8 @@ public class EffectsTests
         Assert.True(Engine.RunUntil(() => (flash = trail.Cast<Transform>().FirstOrDefault(t => t.name == "light" && t.gameObject.activeSelf)) != null, 1));
         Assert.Equal(to, flash.position);
         Assert.False(star.gameObject.activeSelf);
+        Engine.Step(1 / 30f);
+        Assert.False(flash.gameObject.activeSelf);
         // after the last star lands the trail goes back to the pool and is used again
         Assert.True(Engine.RunUntil(() => !trail.gameObject.activeSelf, 2));
         Assert.Equal("Pool", trail.root.name);
@@ -79,6 +81,7 @@ public class EffectsTests
     {
         Harness.Reset();
         SceneManager.LoadScene(1);
+        Engine.Step(1 / 30f);
         var other = new GameObject("Other Camera").AddComponent<ScreenEffectScript>();
         other.shader = Shader.Find("Custom/ScreenEffect");
         other.material = new Material(Shader.Find("Custom/Blur"));

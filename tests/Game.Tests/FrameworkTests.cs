@@ -147,6 +147,7 @@ public class FrameworkTests
         ui.AddCustomEventListener(title, EventTriggerType.PointerClick, e => clicks += 10);
         Engine.Tap(title.gameObject);
         Assert.Equal(11, clicks);
+        Assert.Single(title.GetComponents<EventTrigger>());
 
         ui.HidePanel("BagPanel");
         Engine.Step(1 / 30f);

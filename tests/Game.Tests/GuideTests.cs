@@ -66,6 +66,7 @@ public class GuideTests
         // the loop starts after a random 60-120 s pause
         Assert.True(Harness.Until(() => Vector3.Distance(heart.position, start) > 50, 60));
         Assert.True(Vector3.Distance(heart.position, first) < Vector3.Distance(start, first));
+        Assert.Empty(Harness.Exceptions);
     }
 
     // Waits until the step's text is typed, then taps the mask as a person would.

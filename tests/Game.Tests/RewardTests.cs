@@ -25,7 +25,10 @@ public class RewardTests
         var award = Open(2, "RedToast");
         Assert.Equal("消除红包", Harness.Text("Canvas/RedToast/BgImage/MoneyToast"));
 
-        Harness.Tap("Canvas/RedToast/BgImage/GetBtn", 3);
+        Harness.Tap("Canvas/RedToast/BgImage/GetBtn", 0);
+        var coins = Harness.Find("Canvas/FightWindow/LSCoinAnimation").transform;
+        Assert.True(Harness.Until(() => coins.childCount > 0), "no coin flight");
+        Engine.Run(3);
         Assert.Null(Harness.Find("Canvas/RedToast"));
         var after = Balance();
         Assert.Equal(before + Yuan(award), after);
