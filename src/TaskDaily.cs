@@ -12,7 +12,6 @@ public class TaskDaily : MonoBehaviour
     void Awake()
     {
         transform.Find("BgImage").DOScale(new Vector3(0, 0, 0), 0);
-        BaseMgr<LSReportManager>.Instance().Report("dailytasks_pop_show");
     }
 
     void Start()

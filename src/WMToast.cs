@@ -17,7 +17,6 @@ public class WMToast : MonoBehaviour
     void Awake()
     {
         transform.Find("BgImage").DOScale(new Vector3(0, 0, 0), 0);
-        BaseMgr<LSReportManager>.Instance().Report("waimaicoupon_pop_show");
         GameRoot.Instance.PlayVoiceAudio(GameRoot.Instance.conf.wmCoponClip);
     }
 
