@@ -112,7 +112,7 @@ namespace StandIn
                 privacy = "https://pages.example/privacy-policy/",
                 our = "https://pages.example/about-us/",
                 qq = "100000001",
-                wxgzh = "美食消消乐",
+                wxgzh = "官方公众号",
             }, false);
             Api("GET", "user/homeInfo", c =>
             {
@@ -493,7 +493,7 @@ namespace StandIn
             {
                 waimaiImgUrl = new
                 {
-                    gzh = "美食消消乐",
+                    gzh = "官方公众号",
                     elmQR = c.Avatar("elm_qr"),
                     mt = "美团外卖天天领红包",
                     mtQR = c.Avatar("mt_qr"),
