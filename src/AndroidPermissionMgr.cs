@@ -16,8 +16,7 @@ public static class AndroidPermissionMgr
 
     private static IEnumerator CheckPermission(float interval)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject jo = CallingNativeMethods.GetActivity();
         for (int i = 0; i < permissionList.Count; i++)
         {
             Debug.Log("RequestPermission " + permissionList[i]);

@@ -20,7 +20,8 @@ public class CallingNativeMethods
         }
     }
 
-    private AndroidJavaObject GetActivity()
+    //当前的安卓 Activity
+    public static AndroidJavaObject GetActivity()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         return jc.GetStatic<AndroidJavaObject>("currentActivity");

@@ -48,26 +48,20 @@ public class LSMutualManager : MonoBehaviour
         });
     }
 
-    private AndroidJavaObject GetActivity()
-    {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        return jc.GetStatic<AndroidJavaObject>("currentActivity");
-    }
-
     public void Toast(string text)
     {
-        GetActivity().Call("Toast", text);
+        CallingNativeMethods.GetActivity().Call("Toast", text);
     }
 
     public void ShowSplashActivity()
     {
-        GetActivity().Call("ShowSplashActivity");
+        CallingNativeMethods.GetActivity().Call("ShowSplashActivity");
     }
 
     public void YlbShowVideo(Action<bool> callback)
     {
         videoCallback = callback;
-        GetActivity().Call("YlbShowVideo", itemModel.slotId);
+        CallingNativeMethods.GetActivity().Call("YlbShowVideo", itemModel.slotId);
     }
 
     //安卓回调 "1" 成功  "0" 失败
