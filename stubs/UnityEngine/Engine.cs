@@ -206,14 +206,14 @@ namespace UnityEngine
             foreach (var t in go.transform.children.ToList()) Refresh(t.gameObject);
         }
 
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static MethodInfo FindMethod(Type type, string name, int args = 0)
         {
-            if (methods.TryGetValue((type, name), out var m)) return m;
+            if (methods.TryGetValue((type, name, args), out var m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
-            methods[(type, name)] = m;
+            methods[(type, name, args)] = m;
             return m;
         }
         static void Call(MonoBehaviour b, string name)

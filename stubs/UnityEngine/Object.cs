@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -169,15 +168,10 @@ namespace UnityEngine
             foreach (var c in components.ToList())
             {
                 if (c.destroyed) continue;
-                for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-                {
-                    var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1);
-                    if (m == null) continue;
-                    found = true;
-                    m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
-                    break;
-                }
+                var m = Engine.FindMethod(c.GetType(), methodName, 1) ?? Engine.FindMethod(c.GetType(), methodName, 0);
+                if (m == null) continue;
+                found = true;
+                m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }
