@@ -80,18 +80,21 @@ static class Harness
     /// <summary>Calls the server stand-in directly, as the game's own account; returns data.</summary>
     public static JsonElement Post(string path, string json, string token)
     {
-        using var http = new HttpClient();
         var req = new HttpRequestMessage(HttpMethod.Post, Server + "/" + path) { Content = new StringContent(json, Encoding.UTF8, "application/json") };
         if (token != null) req.Headers.Add("token", token);
-        var text = http.Send(req).Content.ReadAsStringAsync().Result;
-        return JsonDocument.Parse(text).RootElement.GetProperty("data");
+        return Send(req);
     }
 
     public static JsonElement Get(string path)
     {
-        using var http = new HttpClient();
         var req = new HttpRequestMessage(HttpMethod.Get, Server + "/" + path);
         req.Headers.Add("token", AppConfig.Instance.token);
+        return Send(req);
+    }
+
+    static JsonElement Send(HttpRequestMessage req)
+    {
+        using var http = new HttpClient();
         var text = http.Send(req).Content.ReadAsStringAsync().Result;
         return JsonDocument.Parse(text).RootElement.GetProperty("data");
     }
