@@ -137,7 +137,11 @@ namespace UnityEngine.Networking
             return url;
         }
 
-        /// <summary>Runs on a background task; the result is taken over on the main thread when a frame sees it finished.</summary>
+        /// <summary>
+        /// Runs on a background task; the result is taken over on the main thread when a frame sees it finished.
+        /// The first frame after the send waits up to 5 s of real time for it, so that a reply comes within a
+        /// frame of game time however busy the machine is (Engine.Run runs game time faster than real time).
+        /// </summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
@@ -171,8 +175,10 @@ namespace UnityEngine.Networking
                 catch (OperationCanceledException) { return (0L, (byte[])null, "Request timeout"); }
                 catch (Exception e) { return (0L, (byte[])null, "Cannot connect to destination host (" + e.Message + ")"); }
             });
+            bool waited = false;
             op.poll = _ =>
             {
+                if (!waited) { waited = true; task.Wait(TimeSpan.FromSeconds(5)); }
                 if (!task.IsCompleted) return false;
                 var r = task.Result;
                 responseCode = r.code;
