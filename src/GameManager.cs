@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -29,10 +30,16 @@ public class GameManager : MonoBaseMgr<GameManager>
     public int CloseRedCount;
     //关闭过关红包次数
     public int CloseRedLevelCount;
+    //已按配置设好计时的场景控制器
+    private FightSubManager timedSub;
 
     private void Awake()
     {
         gameConf = Resources.Load<GameConf>("GameConf");
+        // Build mode from the setting GAME_MODE: pure, material, or unset for the normal game.
+        string mode = Environment.GetEnvironmentVariable("GAME_MODE");
+        isPure = mode == "pure";
+        isMaterial = mode == "material";
     }
 
     public void SetHomeInfoModel(HomeInfo model)
@@ -48,8 +55,10 @@ public class GameManager : MonoBaseMgr<GameManager>
     public void SetGameConfigModel(GameConfigModel model)
     {
         gameConfigModel = model;
-        if (FightSubManager.Ins != null)
+        // Only the first config after the Game scene starts sets its timers; later levels keep them.
+        if (FightSubManager.Ins != null && FightSubManager.Ins != timedSub)
         {
+            timedSub = FightSubManager.Ins;
             FightSubManager.Ins.SetupGosShowTime();
         }
     }

@@ -15,8 +15,8 @@ public class MainDeskArea : MonoBehaviour
 
     bool isTipsShow;
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake, not Start: FightSubManager.Start hides Desk in pure mode, and customers still report here
+    void Awake()
     {
         Ins = this;
         progressTxt.gameObject.SetActive(false);

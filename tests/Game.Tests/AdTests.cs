@@ -71,6 +71,27 @@ public class AdTests
     }
 
     [Fact]
+    public void ALevelsConfigKeepsTheAdAndGodTimersAndANewGameSceneSetsThem()
+    {
+        Harness.Play();
+        var sub = FightSubManager.Ins;
+        var game = GameManager.Instance();
+        sub.fullShowTime = sub.godShowTime = 30;
+        var config = game.gameConfigModel;
+        Messenger.Broadcast(MessageEventDef.PassLevelReload.ToString());
+        Assert.True(Harness.Until(() => game.gameConfigModel != config));
+        Assert.InRange(sub.fullShowTime, 25, 30);
+        Assert.InRange(sub.godShowTime, 25, 30);
+
+        config = game.gameConfigModel;
+        SceneManager.LoadScene(1);
+        Assert.True(Harness.Until(() => game.gameConfigModel != config));
+        Assert.NotEqual(sub, FightSubManager.Ins);
+        Assert.InRange(FightSubManager.Ins.fullShowTime, config.waimaiConfig.screenAd - 2, config.waimaiConfig.screenAd);
+        Assert.Empty(Harness.Exceptions);
+    }
+
+    [Fact]
     public void ForcedFullScreenToastsPlaysAndShowsTheGodBadge()
     {
         Harness.Play();
