@@ -58,6 +58,8 @@ namespace Host
             Add<MultipleLinkButton>(win.userLink.gameObject);
             win.privacyLink = Text(login.transform, "privacyLink", "《隐私政策》");
             Add<MultipleLinkButton>(win.privacyLink.gameObject);
+            Add<TextUnderLine>(Go("userLine", login.transform)).targetText = win.userLink;
+            Add<TextUnderLine>(Go("privacyLine", login.transform)).targetText = win.privacyLink;
 
             var first = Go("FirstToast", go.transform);
             win.FirstToast = first;

@@ -6,6 +6,8 @@ namespace UnityEngine
     internal static class AndroidDevice
     {
         static int codeCounter;
+        // The device's WeChat user: every login code carries it, as WeChat maps a user to one openid.
+        const string WeChatUser = "wxuser1";
 
         /// <summary>Every AndroidJavaClass/AndroidJavaObject call and static field read lands here.</summary>
         public static object Call(string className, string method, object[] args)
@@ -15,7 +17,7 @@ namespace UnityEngine
             switch (method)
             {
                 case "WeChatLogin":
-                    UnitySendMessage("LoginWindow", "WxLoginWithCode", "code" + (++codeCounter) + Guid.NewGuid().ToString("N").Substring(0, 8));
+                    UnitySendMessage("LoginWindow", "WxLoginWithCode", "code" + (++codeCounter) + Guid.NewGuid().ToString("N").Substring(0, 8) + "_" + WeChatUser);
                     break;
                 case "YlbShowVideo":
                     UnitySendMessage("LSMutualManager", "YlbVideoResult", "1");

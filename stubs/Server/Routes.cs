@@ -80,12 +80,12 @@ namespace StandIn
                 });
             }
 
-            // WeChat OAuth: the code gives an access token, the openid follows from the code
+            // WeChat OAuth: the code gives an access token, the openid follows from the code's user part (after its last "_")
             app.MapGet("/sns/oauth2/access_token", (HttpContext ctx) =>
             {
                 string code = ctx.Request.Query["code"].ToString();
                 if (code.Length == 0) return Results.Json(new { errcode = 40029, errmsg = "invalid code" }, Opts);
-                string hash = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(code))).ToLowerInvariant();
+                string hash = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(code.Substring(code.LastIndexOf('_') + 1)))).ToLowerInvariant();
                 return Results.Json(new
                 {
                     access_token = "at_" + Guid.NewGuid().ToString("N"),
@@ -197,9 +197,10 @@ namespace StandIn
             Api("GET", "red/data", c =>
             {
                 User u = c.User;
-                int cents = u.RedCents(c.Int("type"));
+                int type = c.Int("type");
+                int cents = u.RedCents(type);
                 string sid = "s" + u.Uid + "_" + (++u.RedCount);
-                u.Shown[sid] = cents;
+                u.Shown[type + ":" + sid] = cents;
                 return new { awardNum = Yuan(cents), wdDesc = u.WdText, sid };
             });
             Api("POST", "red/receive", c =>
@@ -208,8 +209,8 @@ namespace StandIn
                 int type = c.Int("type");
                 string sid = c.Str("sid");
                 int cents;
-                if (sid != null && u.Shown.TryGetValue(sid, out cents)) u.Shown.Remove(sid);
-                else cents = u.RedCents(type);
+                // a sid pays its shown amount only when claimed as the type it was shown with
+                if (sid == null || !u.Shown.Remove(type + ":" + sid, out cents)) cents = u.RedCents(type);
                 u.Balance += cents;
                 if (type == 3) u.GroupToday++;
                 if (type == 4) u.TimeRedAt = DateTime.UtcNow.AddSeconds(180);
@@ -301,6 +302,7 @@ namespace StandIn
             Api("POST", "lottery/result", c =>
             {
                 User u = c.User;
+                if (u.LotteryProcess < 1) throw new ApiError("再过" + Math.Max(0, u.LotteryBase + 3 - u.GameNum) + "关即可抽奖提现");
                 int id = s.Rng.Next(8);
                 int type = Prizes[id, 0], num = Prizes[id, 1];
                 if (type == 1) { u.OfferSid = "o" + u.Uid + "_" + u.LotteryCount; u.OfferCents = num; u.OfferEnd = DateTime.UtcNow.AddSeconds(600); }

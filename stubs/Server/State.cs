@@ -117,7 +117,7 @@ namespace StandIn
         public DateTime OfferEnd;
         public DateTime TimeRedAt = DateTime.UtcNow.AddSeconds(30);
         public int RedCount;
-        public Dictionary<string, int> Shown = new Dictionary<string, int>();   //sid -> 分
+        public Dictionary<string, int> Shown = new Dictionary<string, int>();   //"type:sid" -> 分
         public Dictionary<string, int> Muls = new Dictionary<string, int>();    //mulSid -> 分
         public string BoundCode;
         public List<Friend> Friends = new List<Friend>
