@@ -265,7 +265,6 @@ namespace StandIn
             {
                 User u = c.User;
                 double process = u.LotteryProcess;
-                int left = Math.Max(0, u.LotteryBase + 3 - u.GameNum);
                 var list = new List<object>
                 {
                     new
@@ -275,7 +274,7 @@ namespace StandIn
                         status = process >= 1 ? 1 : -1,
                         remainTime = (int?)null,
                         totalSecond = (int?)null,
-                        desc = process >= 1 ? "已可抽奖提现，快去抽奖吧" : "再过" + left + "关即可抽奖提现",
+                        desc = process >= 1 ? "已可抽奖提现，快去抽奖吧" : u.LotteryWait,
                         lotteryId = (int?)u.LotteryCount,
                         process,
                     },
@@ -302,7 +301,7 @@ namespace StandIn
             Api("POST", "lottery/result", c =>
             {
                 User u = c.User;
-                if (u.LotteryProcess < 1) throw new ApiError("再过" + Math.Max(0, u.LotteryBase + 3 - u.GameNum) + "关即可抽奖提现");
+                if (u.LotteryProcess < 1) throw new ApiError(u.LotteryWait);
                 int id = s.Rng.Next(8);
                 int type = Prizes[id, 0], num = Prizes[id, 1];
                 if (type == 1) { u.OfferSid = "o" + u.Uid + "_" + u.LotteryCount; u.OfferCents = num; u.OfferEnd = DateTime.UtcNow.AddSeconds(600); }

@@ -207,6 +207,7 @@ namespace StandIn
         }
 
         public double LotteryProcess { get { return Math.Min(1.0, Math.Round((GameNum - LotteryBase) / 3.0, 2)); } }
+        public string LotteryWait { get { return "再过" + Math.Max(0, LotteryBase + 3 - GameNum) + "关即可抽奖提现"; } }
 
         public int TaskStatus(DailyTask t)
         {
