@@ -72,6 +72,11 @@ public class HandleFightWindow : BasePanel
     private void GameReportAction()
     {
         NextLevel();
+        // Pure mode opens no LevelRedToast, whose close loads the next level.
+        if (MonoBaseMgr<GameManager>.Instance().isPure == true)
+        {
+            WaimaiConfig();
+        }
     }
 
     /// <summary>

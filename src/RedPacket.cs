@@ -101,6 +101,10 @@ public class RedPacket : MonoBehaviour {
 		RequestListData ();
 	}
 
+	void OnDestroy () {
+		Messenger.RemoveListener(MessageEventDef.RedPacket.ToString(), RequestListData);
+	}
+
 	public void RotaryBtnAction () {
 		if(rotaryModel == null || rotaryModel.sessionId == null){
 			return;

@@ -1,4 +1,5 @@
-// Stand-in for the community "Messenger" script: named events with no argument or one typed argument.
+// Stand-in for the community "Messenger" script: named events with no argument or one typed argument;
+// a scene load drops every listener.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,6 +15,7 @@ public static class Messenger
         {
             hooked = true;
             Engine.Resetting += Clear;
+            Engine.SceneLoading += Clear;
         }
         Action d;
         table.TryGetValue(eventType, out d);
@@ -43,6 +45,7 @@ public static class Messenger
     {
         table.Clear();
         Engine.Resetting -= Clear;
+        Engine.SceneLoading -= Clear;
         hooked = false;
     }
 }
@@ -58,6 +61,7 @@ public static class Messenger<T>
         {
             hooked = true;
             Engine.Resetting += Clear;
+            Engine.SceneLoading += Clear;
         }
         Action<T> d;
         table.TryGetValue(eventType, out d);
@@ -86,6 +90,7 @@ public static class Messenger<T>
     {
         table.Clear();
         Engine.Resetting -= Clear;
+        Engine.SceneLoading -= Clear;
         hooked = false;
     }
 }

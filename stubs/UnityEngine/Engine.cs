@@ -38,6 +38,9 @@ namespace UnityEngine
         public static event Action<float> Tick;
         /// <summary>Raised first by Reset.</summary>
         public static event Action Resetting;
+        /// <summary>Raised by a scene load before the new scene is built.</summary>
+        public static event Action SceneLoading;
+        internal static void RaiseSceneLoading() => SceneLoading?.Invoke();
 
         /// <summary>Thread-safe; runs on the main thread at the start of the next Step.</summary>
         public static void Post(Action a) { lock (postLock) posted.Add(a); }

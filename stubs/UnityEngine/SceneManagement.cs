@@ -76,6 +76,7 @@ namespace UnityEngine.SceneManagement
                 if (!root.kept && !root.destroyed) Engine.DestroyNow(root);
             active = new Scene { name = scenes[index].name, buildIndex = index };
             Debug.Log("[scene] " + active.name);
+            Engine.RaiseSceneLoading();
             Engine.BeginBatch();
             try { scenes[index].build(); }
             finally { Engine.EndBatch(); }

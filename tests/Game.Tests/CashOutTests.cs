@@ -101,9 +101,7 @@ public class CashOutTests
         Harness.Tap("Canvas/TxtToast/BgImage/SureBtn");
         Assert.True(Harness.WaitFor("Canvas/RedPacket").GetComponent<RedPacket>().isHand);
         Assert.Null(Harness.Find("Canvas/TxtToast"));
-        // The closed RedPacket keeps listening to the wheel's RedPacket broadcast, and its replies
-        // throw, as in Unity (first-commit behaviour, left as it is); nothing else may throw.
-        Assert.All(Harness.Exceptions, e => Assert.Contains("at RedPacket.", e));
+        Assert.Empty(Harness.Exceptions);
     }
 }
 

@@ -94,6 +94,23 @@ public class CustomerTests
     }
 
     [Fact]
+    public void PureModeLevelEndBuildsTheNextBoardWithNoRewardPopUp()
+    {
+        Harness.Play();
+        GameManager.Instance().isPure = true;
+        int count = Harness.Field<int>(PersonScript.Instance, "customerCount");
+        for (int i = 0; i < count; i++) { Serve(); Engine.Run(3); }
+        Serve();
+        var old = Harness.Tiles();
+        Assert.True(Harness.Until(() => old.All(t => t == null) && Harness.Tiles().Count == 36), "no next board");
+        Assert.Equal(2, Harness.Get("api/user/homeInfo").GetProperty("gameNum").GetInt32());
+        Engine.Run(2);
+        Assert.Null(Harness.Find("Canvas/LevelRedToast"));
+        Assert.Null(Harness.Find("Canvas/RedToast"));
+        Assert.Empty(Harness.Exceptions);
+    }
+
+    [Fact]
     public void EverySurpriseRedServedOpensASurpriseRedToast()
     {
         Harness.Play();
