@@ -390,6 +390,8 @@ public class HandleFightWindow : BasePanel
     private IEnumerator PlayWaveAni(int[,] iconIndexArr)
     {
         yield return new WaitForSeconds(moveTime + 0.1f);
+        // Taps stay locked until the last tile has its new icon.
+        isProcess = true;
         GameRoot.Instance.PlayEffectAudio("wave");
         for (int x = 0; x < xCount; x++)
         {
@@ -415,6 +417,7 @@ public class HandleFightWindow : BasePanel
     {
         yield return new WaitForSeconds(delay);
         item.SetIconData(iconIndexArr[item.xIndex, item.yIndex]);
+        if (isLast) isProcess = false;
     }
 
 
@@ -441,7 +444,7 @@ public class HandleFightWindow : BasePanel
                     if (cubeItem.yIndex > 1)
                     {
                         var oldIconIndex = itemArr[cubeItem.xIndex, cubeItem.yIndex - 1].iconIndex;
-                        if (oldIconIndex > 2)  // 特殊图片
+                        if (oldIconIndex > 3)  // 特殊图片
                         {
                             oldIconIndex = createOneIcon;
                         }

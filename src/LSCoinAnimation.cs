@@ -44,7 +44,8 @@ public class LSCoinAnimation : MonoBehaviour {
         List<Coin> coins = new List<Coin>();
         var generateTime = 0f;
         var generateCount = 0f;
-        var moveSpeed = flyTime;
+        // Progress per second: the whole flight takes flyTime.
+        var moveSpeed = 1f / flyTime;
         while (true) {
             // 生成
             if (generateCount < count) {

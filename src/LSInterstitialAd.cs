@@ -141,8 +141,8 @@ public class LSInterstitialAd : MonoBehaviour
             }
             else
             {
-                // When no ad is ready, the caller's callback is never invoked. Only a background
-                // load starts.
+                // When no ad is ready, the caller gets false and a background load starts.
+                callback(false);
                 loadInterstitialAd((res) => { });
             }
         }
@@ -156,6 +156,7 @@ public class LSInterstitialAd : MonoBehaviour
             }
             else
             {
+                callback(false);
                 loadInterstitialAd((res) => { });
             }
         }

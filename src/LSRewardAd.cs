@@ -34,8 +34,9 @@ public class LSRewardAd : MonoBehaviour
     private ATCallbackListener callbackListener;
 
     /// <summary>
-    /// The callback gets true on load and on close, and false on load or play failure. The same
-    /// callback may therefore fire more than once for one request.
+    /// The callback gets true on load and on a close after the reward, and false on load or play
+    /// failure or a close before it. The same callback may therefore fire more than once for one
+    /// request.
     /// </summary>
     private class ATCallbackListener : ATRewardedVideoListener
     {
@@ -78,9 +79,8 @@ public class LSRewardAd : MonoBehaviour
         public void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo)
         {
             Debug.Log("Developer onRewardedVideoAdPlayClosed------isReward:"+isReward.ToString());
-            // True is passed whether or not isReward is set, so callers receive true even for a
-            // video closed early.
-            callback(true);
+            // A video closed before the reward gives the caller false.
+            callback(isReward);
             Messenger.Broadcast(MessageEventDef.PlayedRewardAndFull.ToString());
             string jsonInfo = JsonMapper.ToJson(callbackInfo);
             // The full callback info is serialized and handed to RequestToponAvg, which keeps the
@@ -148,8 +148,8 @@ public class LSRewardAd : MonoBehaviour
             }
             else
             {
-                // No ad ready: the callback is never invoked, so callers waiting on it get no
-                // answer.
+                // No ad ready: the caller gets false at once, and a load starts for next time.
+                callback(false);
                 loadVideo((red) => { });
             }
         }

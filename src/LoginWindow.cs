@@ -190,8 +190,10 @@ public class LoginWindow : MonoBehaviour
         });
     }
 
+    // Runs once: Update and the login callback both call it until the scene switches.
     void GotoGameScence()
     {
+        if (async.allowSceneActivation) return;
         async.allowSceneActivation = true;
         LSMutualManager.Ins.ShowSplashActivity();
     }

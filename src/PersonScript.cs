@@ -33,12 +33,12 @@ public class PersonScript : MonoBehaviour
     /// </summary>
     public void Init(CustomerRule rule)
     {
+        rubyNames.Clear();
         rubyNames.Add("shuangmawei");
         rubyNames.Add("shuangmawei");
         rubyNames.Add("oldlady");
-        // This aliases the list rather than copying it, so RemoveAt in EnterCustomer also empties
-        // rubyNames, and each Init call appends three more names.
-        tempRubyNames = rubyNames;
+        // A copy, so RemoveAt in EnterCustomer leaves rubyNames whole for the next refill.
+        tempRubyNames = new List<string>(rubyNames);
         List<RubyScript> tempRubs = new List<RubyScript>();
         for (int i = 0; i < transform.childCount; i++)
         {
@@ -110,7 +110,7 @@ public class PersonScript : MonoBehaviour
         {
             if (tempRubyNames.Count == 0)
             {
-                tempRubyNames = rubyNames;
+                tempRubyNames = new List<string>(rubyNames);
             }
             else
             {
@@ -221,9 +221,9 @@ public class PersonScript : MonoBehaviour
     {
         MainDeskArea.Ins.PlayProgressAnimation();
         finishCount++;
-        // Strictly greater, so a level needs customerCount + 1 exits; for example, with 3
-        // customers the 4th exit ends it.
-        if (finishCount> customerCount)
+        // The level ends with the customerCount-th exit; for example, with 3 customers the 3rd
+        // exit ends it.
+        if (finishCount >= customerCount)
         {
             GameRoot.Instance.luckLevelToast = true;
         }
@@ -233,7 +233,7 @@ public class PersonScript : MonoBehaviour
         {
             // isCanNextLevel makes the level-end rewards fire only once per level, even though
             // further exits also pass this check.
-            if (finishCount > customerCount)
+            if (finishCount >= customerCount)
             {
                 if (!isCanNextLevel)
                 {

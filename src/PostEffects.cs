@@ -24,7 +24,7 @@ public class PostEffects : PostEffectsBase
         {
             //声明两张RenderTexture
             RenderTexture buff = new RenderTexture(src.width, src.height, src.depth);
-            // New textures are made each frame and only Released, not destroyed.
+            // New textures are made each frame, so they are destroyed below once used.
             RenderTexture buff2 = new RenderTexture(src.width, src.height, src.depth);
             //将目标储存到RenderTexture中
             Graphics.Blit(src, buff);
@@ -42,6 +42,8 @@ public class PostEffects : PostEffectsBase
             //释放内存
             buff.Release();
             buff2.Release();
+            Destroy(buff);
+            Destroy(buff2);
         }
         else
         {

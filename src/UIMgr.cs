@@ -51,7 +51,11 @@ public class UIMgr : BaseMgr<UIMgr>
             //先处理面板是否存在且是否显示
             //如果存在，直接执行callback
             if (paneldic.ContainsKey(name))
+            {
+                // The panel is already open, so the copy just loaded goes away.
+                GameObject.Destroy(obj);
                 callback?.Invoke(paneldic[name] as T);
+            }
             else
             {
                 //不存在，将该面板进行实例化操作

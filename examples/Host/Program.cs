@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using AnyThinkAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,7 +11,7 @@ namespace Host
 {
     // The Unity player's part: registers scenes and prefabs, loads scene 0, then runs frames
     // between commands read from standard input, one a line:
-    //   tap PATH | type PATH TEXT | wait SECONDS | show [PATH] | quit
+    //   tap PATH | type PATH TEXT | wait SECONDS | show [PATH] | skip | quit
     public static class Program
     {
         const float FramesAfterCommand = 0.5f;
@@ -32,6 +33,9 @@ namespace Host
                 Console.WriteLine("== " + line);
                 if (!Run(line))
                     break;
+                // skip holds for the one command after it
+                if (line != "skip")
+                    ATRewardedVideo.Instance.closeEarly = Engine.secondNetworkCloseEarly = false;
             }
         }
 
@@ -44,6 +48,12 @@ namespace Host
             {
                 case "quit":
                     return false;
+                case "skip":
+                    // The viewer closes a reward video that the next command starts, of either ad
+                    // network, before its end.
+                    ATRewardedVideo.Instance.closeEarly = true;
+                    Engine.secondNetworkCloseEarly = true;
+                    return true;
                 case "wait":
                     float seconds;
                     if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))

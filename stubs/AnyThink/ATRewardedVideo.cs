@@ -1,4 +1,5 @@
-// Stand-in for the AnyThink rewarded-video API: a load is ready at once, a show plays through to the reward.
+// Stand-in for the AnyThink rewarded-video API: a load is ready at once, a show plays through to the reward
+// unless the viewer closes it early.
 using System.Collections.Generic;
 
 namespace AnyThinkAds.Api
@@ -21,6 +22,9 @@ namespace AnyThinkAds.Api
 
         ATRewardedVideoListener listener;
         readonly ATPlacements placements = new ATPlacements();
+
+        // Stand-in only: the viewer closes the next shown video before its end, so it earns no reward.
+        public bool closeEarly;
 
         public void setListener(ATRewardedVideoListener listener)
         {
@@ -50,10 +54,15 @@ namespace AnyThinkAds.Api
             // The listener that was set for this show hears the whole play, even if a callback sets another.
             ATRewardedVideoListener l = listener;
             ATCallbackInfo info = new ATCallbackInfo();
+            bool watched = !closeEarly;
+            closeEarly = false;
             l.onRewardedVideoAdPlayStart(placementId, info);
-            l.onRewardedVideoAdPlayEnd(placementId, info);
-            l.onReward(placementId, info);
-            l.onRewardedVideoAdPlayClosed(placementId, true, info);
+            if (watched)
+            {
+                l.onRewardedVideoAdPlayEnd(placementId, info);
+                l.onReward(placementId, info);
+            }
+            l.onRewardedVideoAdPlayClosed(placementId, watched, info);
         }
     }
 }

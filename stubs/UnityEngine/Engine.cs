@@ -42,6 +42,9 @@ namespace UnityEngine
         public static event Action SceneLoading;
         internal static void RaiseSceneLoading() => SceneLoading?.Invoke();
 
+        /// <summary>The viewer closes the second ad network's next video before its end.</summary>
+        public static bool secondNetworkCloseEarly;
+
         /// <summary>Thread-safe; runs on the main thread at the start of the next Step.</summary>
         public static void Post(Action a) { lock (postLock) posted.Add(a); }
 

@@ -51,6 +51,29 @@ public class AdTests
     }
 
     [Fact]
+    public void AVideoClosedEarlyOrAnAdNotReadyAnswersFalse()
+    {
+        Harness.Play();
+        bool? got = null;
+        ATRewardedVideo.Instance.closeEarly = true;
+        LSRewardAd.Instance.showVideo(false, r => got = r);
+        Assert.False(got);
+
+        Unload();
+        got = null;
+        LSRewardAd.Instance.showVideo(false, r => got = r);
+        Assert.False(got);
+        foreach (int type in new[] { 0, 1 })
+        {
+            Unload();
+            got = null;
+            LSInterstitialAd.Instance.showInterstitialAd(type, r => got = r);
+            Assert.False(got);
+        }
+        Assert.Empty(Harness.Exceptions);
+    }
+
+    [Fact]
     public void InterstitialPlaysEveryScreenAdSecondsOnceTheGuideIsDone()
     {
         Harness.Play();

@@ -64,12 +64,12 @@ public class CustomerTests
     const string Close = "Canvas/LevelRedToast/BgImage/CloseBtn";
 
     [Fact]
-    public void LevelEndsAfterCustomerCountPlusOneExitsAndTheDishSetChangesByTheFourthLevel()
+    public void LevelEndsAfterCustomerCountExitsAndTheDishSetChangesByTheFourthLevel()
     {
         Harness.Play();
         var person = PersonScript.Instance;
         int count = Harness.Field<int>(person, "customerCount"), caipin = GameManager.Instance().caipinIdx;
-        Assert.Equal(count + 1, PlayLevel());
+        Assert.Equal(count, PlayLevel());
         Assert.True(Harness.Until(() => Harness.Tiles().Count == 0));
         Assert.Equal(2, Harness.Get("api/user/homeInfo").GetProperty("gameNum").GetInt32());
         // After one level the dish set stays, whatever the roll.
@@ -81,7 +81,7 @@ public class CustomerTests
 
         // The fourth level of a set always changes it; this level needs only two more exits.
         person.addLevel = 3;
-        TestBoard.SetField(person, "finishCount", Harness.Field<int>(person, "customerCount") - 1);
+        TestBoard.SetField(person, "finishCount", Harness.Field<int>(person, "customerCount") - 2);
         Assert.Equal(2, PlayLevel());
         Assert.Equal((caipin + 4) % 12, GameManager.Instance().caipinIdx);
         Assert.Equal(0, person.addLevel);
@@ -99,7 +99,7 @@ public class CustomerTests
         Harness.Play();
         GameManager.Instance().isPure = true;
         int count = Harness.Field<int>(PersonScript.Instance, "customerCount");
-        for (int i = 0; i < count; i++) { Serve(); Engine.Run(3); }
+        for (int i = 1; i < count; i++) { Serve(); Engine.Run(3); }
         Serve();
         var old = Harness.Tiles();
         Assert.True(Harness.Until(() => old.All(t => t == null) && Harness.Tiles().Count == 36), "no next board");

@@ -45,6 +45,11 @@ public class EffectsTests
         }, 5));
         Assert.Equal(35, last.Count);
         Assert.All(last.Values, p => Assert.True(Vector3.Distance(p, red) < 60, "coin ended at " + p));
+        // a flight onto its own start takes no time, so its coin lands in the next frame
+        LSCoinAnimation.Play(0, red, red, 1);
+        Assert.Equal(1, coins.childCount);
+        Engine.Step(1 / 30f);
+        Assert.Equal(0, coins.childCount);
 
         var effects = GameObject.Find("Canvas/FightWindow/ItemRoot/EffectRoot").transform;
         var clean = Object.Instantiate(GameManager.Instance().gameConf.Clean, effects);

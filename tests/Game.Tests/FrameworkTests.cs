@@ -137,6 +137,8 @@ public class FrameworkTests
         Engine.Step(1 / 30f);
         Assert.Same(bag, again);
         Assert.Equal(1, bag.shown);
+        // the copy loaded for a panel that is already open goes away
+        Assert.DoesNotContain(SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name.StartsWith("BagPanel"));
 
         Assert.NotNull(bag.Control<Button>("OkBtn"));
         Assert.NotNull(bag.Control<Image>("OkBtn"));
