@@ -97,7 +97,7 @@ public class HelpGetMoney : MonoBehaviour
 
         // Starts at 1 because RequestHorse already shows list[0]. Entries are shown while idx <
         // Count-5; for example, with 12 entries, items 1..6 are shown and then a new list is
-        // requested. Lists of six or fewer entries refetch on every cycle.
+        // requested, which starts again at 1. Lists of six or fewer entries refetch on every cycle.
         int idx = 1;
         tweener2.OnComplete(() =>
         {
@@ -108,6 +108,7 @@ public class HelpGetMoney : MonoBehaviour
             else
             {
                 RequestHorse();
+                idx = 0;
             }
             idx++;
         });
@@ -167,15 +168,16 @@ public class HelpGetMoney : MonoBehaviour
     public void InviteAction()
     {
         BaseMgr<LSReportManager>.Instance().Report("invitation_invite_button_click");
-        BaseMgr<LSReportManager>.Instance().Report("invitation_invite_success");
         MonoBaseMgr<NetworkTool>.Instance().GET<InviteFriendModel>(HttpManager.URL_INIT_SHARE, null, (res, model) =>
         {
+            BaseMgr<LSReportManager>.Instance().Report("invitation_invite_success");
             // The share counter depends on the share-game POST succeeding. It is sent before the
             // native share call and does not depend on that call's result.
             SharedFriendAction();
             CallingNativeMethods.Instance.WxChatShared(model.title, model.desc, model.distributionUrl);
         }, (error) =>
         {
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
     public void SharedFriendAction()

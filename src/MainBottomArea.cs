@@ -35,6 +35,11 @@ public class MainBottomArea : MonoBehaviour
 
 	}
 
+	void OnDestroy()
+	{
+		Messenger.RemoveListener(MessageEventDef.TimeRed.ToString(), RequestTimeRed);
+	}
+
     public void RequestTimeRed()
     {
 		MonoBaseMgr<NetworkTool>.Instance().GET<RedTimeModel>(HttpManager.URL_TIME_RED, null, delegate (string res, RedTimeModel model)
@@ -171,6 +176,7 @@ public class MainBottomArea : MonoBehaviour
             });
         }, delegate (string error)
         {
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
 }

@@ -51,6 +51,12 @@ public class MainTopArea : BasePanel
         Messenger.AddListener(MessageEventDef.PlayedRewardAndFull.ToString(), PlayedRewardAndFullAction);
     }
 
+    void OnDestroy()
+    {
+        Messenger.RemoveListener(MessageEventDef.HomeInfo.ToString(), requestHomeInfo);
+        Messenger.RemoveListener(MessageEventDef.PlayedRewardAndFull.ToString(), PlayedRewardAndFullAction);
+    }
+
     void PlayedRewardAndFullAction()
     {
         StartCoroutine(ShowCahshenToast());

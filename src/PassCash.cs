@@ -39,7 +39,7 @@ public class PassCash : MonoBehaviour
     {
         seq = DOTween.Sequence();
 
-        // Pulses the add button forever until the plus tier is unlocked.
+        // Pulses the add button until the plus tier is unlocked.
         Tweener tweenScale0 = addBtn.gameObject.transform.DOScale(new Vector3(0.9f, 0.9f, 0.9f), 0f);
         seq.Append(tweenScale0);
         Tweener tweenScale1 = addBtn.gameObject.transform.DOScale(new Vector3(1.1f, 1.1f, 1.1f), 0.8f);
@@ -77,6 +77,7 @@ public class PassCash : MonoBehaviour
         }, delegate (string error)
         {
             Debug.Log(error);
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
     public void SetupSubUI(PassCashModel model)
@@ -87,8 +88,8 @@ public class PassCash : MonoBehaviour
 
         if (cashModel.plusStatus == 1)
         {
-            // Once unlocked, the looping pulse is cut down to a single pass.
-            seq.SetLoops(1);
+            // Once unlocked, the looping pulse stops (a running sequence's loops cannot change).
+            seq.Kill();
         }
             
         caipuTxt.text = "我的菜谱：" + model.caipuNum + "个";
@@ -211,7 +212,7 @@ public class PassCash : MonoBehaviour
 		if (cashModel.plusStatus == 1)
         {
             GameRoot.Instance.ShowToast("请勿重复解锁");
-            seq.SetLoops(1);
+            seq.Kill();
             return;
         }
 

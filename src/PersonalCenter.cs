@@ -59,8 +59,9 @@ public class PersonalCenter : MonoBehaviour
             userNameTxt.text = homeInfo.nickname;
             userIdTxt.text = "id：" + homeInfo.uid.ToString();
         }
-        qqTxt.text = "官方qq群：" + MonoBaseMgr<GameManager>.Instance().appConfigModel.qq;
-        gzhTxt.text = "微信搜索：" + MonoBaseMgr<GameManager>.Instance().appConfigModel.wxgzh;
+        // The app config may not have come yet; the texts then show no number.
+        qqTxt.text = "官方qq群：" + MonoBaseMgr<GameManager>.Instance().appConfigModel?.qq;
+        gzhTxt.text = "微信搜索：" + MonoBaseMgr<GameManager>.Instance().appConfigModel?.wxgzh;
         // The toggle sprites are set from the stored switch state, so the icon matches the setting
         // when the panel opens.
         if (MonoBaseMgr<GameManager>.Instance().GetMusicSwitch())
@@ -83,10 +84,10 @@ public class PersonalCenter : MonoBehaviour
     }
 
     /// <summary>
-    /// This relies on Start having found a non-null homeInfo. Otherwise the uid access throws
-    /// before anything is copied.
+    /// This relies on Start having found a non-null homeInfo. Otherwise nothing is copied.
     /// </summary>
     public void CopyBtnAction(){
+        if (homeInfo == null) return;
         GUIUtility.systemCopyBuffer = homeInfo.uid.ToString()??"";
         string pasteContet = GUIUtility.systemCopyBuffer;
         UnityEngine.Debug.Log("systemCopyBuffer = " + pasteContet);

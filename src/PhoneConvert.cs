@@ -69,12 +69,13 @@ public class PhoneConvert : MonoBehaviour
     }
 
     /// <summary>
-    /// phoneModel is null until the first RequestData succeeds. Bind or unbind is chosen from the
-    /// server state, not from the input field.
+    /// phoneModel is null until the first RequestData succeeds, and until then the tap does
+    /// nothing. Bind or unbind is chosen from the server state, not from the input field.
     /// </summary>
     public void BindPhoneAction()
     {
         BaseMgr<LSReportManager>.Instance().Report("phonebill_bindphone_click");
+        if (phoneModel == null) return;
         if (phoneModel.phone == null || phoneModel.phone.Length == 0) {
             if (!isPhoneNum(inputTxt.text)) {
                 GameRoot.Instance.ShowToast("请输入正确的手机号");
@@ -86,6 +87,7 @@ public class PhoneConvert : MonoBehaviour
                 RequestData();
                 GameRoot.Instance.ShowToast("绑定成功");
             }, (string error)=>{
+                GameRoot.Instance.ShowNetWorkError(error);
             });
         }else{
             MonoBaseMgr<NetworkTool>.Instance().GET<BaseModel>(HttpManager.URL_DE_BIND_PHONE, null, (string res, BaseModel model)=>{

@@ -32,7 +32,7 @@ public class PhonePacket : MonoBehaviour
     {
         phonePacket_Item.gameObject.SetActive(false);
         // This loop pulses the sign button between 0.9 and 1.1 scale, taking 0.8 s in each
-        // direction, and repeats forever.
+        // direction, and repeats until today is claimed.
         seq = DOTween.Sequence();
         Tweener t1 = signVideoBtn.gameObject.transform.DOScale(new Vector3(0.9f, 0.9f, 0.9f), 0);
         seq.Append(t1);
@@ -65,6 +65,7 @@ public class PhonePacket : MonoBehaviour
         MonoBaseMgr<NetworkTool>.Instance().GET<PhonePacketModel>(HttpManager.URL_SIGN_LIST, null, (string res, PhonePacketModel model)=>{
             SetupSubUI(model);
         }, (string error)=>{
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
 
@@ -90,15 +91,15 @@ public class PhonePacket : MonoBehaviour
         titleTxtSeven.text = "第" + model.signVOS[6].id.ToString() + "天";
         contentTxtSeven.text = model.signVOS[6].awardNum.ToString() + "元";
 
-        // receiveStatus 1 means today can be claimed. Otherwise the button is disabled and the
-        // pulse loop count is reduced to one.
+        // receiveStatus 1 means today can be claimed. Otherwise the button is disabled and its
+        // pulse stops.
         if (model.receiveStatus == 1) {
             signVideoBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Toast/phone_sign");
             signVideoBtn.enabled = true;
         }else{
             signVideoBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Toast/phone_tomorrow");
             signVideoBtn.enabled = false;
-            seq.SetLoops(1);
+            seq.Kill();
         }
     }
 
@@ -128,6 +129,7 @@ public class PhonePacket : MonoBehaviour
         MonoBaseMgr<NetworkTool>.Instance().POST<BaseModel>(HttpManager.URL_SIGN_RECEIVE, null, (string res, BaseModel model)=>{
             RequestSignList();
         }, (string error)=>{
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
 

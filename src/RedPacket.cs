@@ -149,11 +149,12 @@ public class RedPacket : MonoBehaviour {
 					rotaryModel = list[1];
 					if(rotaryModel.remainTime != null && rotaryModel.remainTime > 0){
 						countDownSecond = (int)(rotaryModel.remainTime);
-						rotaryObj.SetActive(true);
 						Rect rect = BgImage.GetComponent<RectTransform>().rect;
-						// Makes room for the offer row; Update shrinks the background by the same
-						// 70 once the countdown ends.
-						BgImage.GetComponent<RectTransform> ().sizeDelta = new Vector2 (rect.width, rect.height + 70f);
+						// Makes room for the offer row once, when it is not already shown; Update
+						// shrinks the background by the same 70 once the countdown ends.
+						if (!rotaryObj.activeSelf)
+							BgImage.GetComponent<RectTransform> ().sizeDelta = new Vector2 (rect.width, rect.height + 70f);
+						rotaryObj.SetActive(true);
 						int min = countDownSecond / 60;
 						float sec = countDownSecond % 60;
 						rotaryTxt.text = "可提现" + rotaryModel.cashStr + "元，<color=#FFE50E>" + String.Format ("{00:00}", min) + ":" + String.Format ("{00:00}", sec) +"后</color>消失";
@@ -175,8 +176,9 @@ public class RedPacket : MonoBehaviour {
 		this.model = model;
 		balanceTxt.text = model.balance + "元";
 
-		// Each call adds new item copies without removing the old ones, so a repeat refresh adds a
-		// second set of rows beside the first.
+		// A repeat refresh replaces the rows of the one before.
+		foreach (RedPacket_item old in allItems) Destroy (old.gameObject);
+		allItems.Clear ();
 		foreach (RedPacketItemModel item in model.list) {
 			RedPacket_item cache = Instantiate (redPacket_item, redPacket_item.transform.parent).GetComponent<RedPacket_item> ();
 			cache.Init (item);
@@ -232,6 +234,7 @@ public class RedPacket : MonoBehaviour {
 					GameRoot.Instance.ShowToast(model.msg);
 				}
 			},(string error) => {
+				GameRoot.Instance.ShowNetWorkError(error);
 			});
 		}
 	}
@@ -249,12 +252,14 @@ public class RedPacket : MonoBehaviour {
 		MonoBaseMgr<NetworkTool>.Instance().POST<RedCashResult>(HttpManager.URL_BANANCE_WD, param, (string res, RedCashResult model) => {
 			GameRoot.Instance.ShowToast(model.msg);	
 		},(string error) => {
+			GameRoot.Instance.ShowNetWorkError(error);
 		});
 	}
 
 	public void CanCashAction(){
 		// process is the fill fraction from 0 to 1; below 1 only the description is shown as a
-		// hint.
+		// hint. Before the lottery list has come (or when it was empty) the tap does nothing.
+		if (lotteryModel == null) return;
 		if(lotteryModel.process < 1){
 			GameRoot.Instance.ShowToast(lotteryModel.desc);
 			LSReportManager.Instance().Report ("withdrawal_togo_click");

@@ -37,6 +37,7 @@ public class TaskDaily_Item : MonoBehaviour
             {
                 Debug.Log("播放激励视频");
                 LSRewardAd.Instance.showVideo(true,delegate(bool red) {
+                    if (!red) return;
                     Loom.QueueOnMainThread((param) => {
                         VideoReport();
                     }, null);
@@ -84,6 +85,7 @@ public class TaskDaily_Item : MonoBehaviour
                 toast.ShowModel(_txtToast);
             });
         }, delegate (string error) {
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
 
@@ -103,6 +105,7 @@ public class TaskDaily_Item : MonoBehaviour
                 //视频广告
                 Debug.Log("播放激励视频");
                 LSRewardAd.Instance.showVideo(true, delegate (bool red) {
+                    if (!red) return;
                     LSReportManager.Instance().GameReport("video",null,1, delegate (VideoResultModel model) {
                     });
                 });

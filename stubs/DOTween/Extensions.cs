@@ -1,4 +1,4 @@
-// Stand-in for DOTween's settings extensions (SetEase, SetLoops, SetDelay, callbacks, Append) and the
+// Stand-in for DOTween's settings extensions (SetEase, SetLoops, SetDelay, callbacks, Append), Play, Kill and the
 // Unity shortcuts (DOScale, DOMove, DOLocalMove, DOLocalMoveY, DORotate, DOLocalRotate, Text.DOText).
 using System.Text;
 using UnityEngine;
@@ -66,6 +66,12 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween
         {
             return t;
+        }
+
+        // Stops the tween where it is; it plays no further.
+        public static void Kill(this Tween t)
+        {
+            DOTween.Remove(t);
         }
     }
 

@@ -28,6 +28,10 @@ public class CashOutTests
         Assert.Equal(before.ToString("0.00", CultureInfo.InvariantCulture) + "元", Harness.Text(Bg + "balanceTxt"));
         Assert.Equal("新人专享", rows[1].iconTxt.text);
         Assert.Equal("0.30元", rows[1].contentTxt.text);
+        // a refresh rebuilds the rows instead of adding a second set
+        Messenger.Broadcast(MessageEventDef.RedPacket.ToString());
+        Engine.Run(1);
+        rows = Options();
 
         Engine.Tap(rows[1].gameObject);
         Engine.Run(0.2f);
@@ -48,7 +52,11 @@ public class CashOutTests
     public void RefusesOrRedirectsBeforeWithdrawing()
     {
         Pop.Game();
-        Pop.Open("Canvas/FightWindow/Top/RedBtn", "RedPacket");
+        // a tap before the lottery progress has come does nothing
+        Engine.Tap(Harness.Find("Canvas/FightWindow/Top/RedBtn"));
+        Engine.Step(1 / 30f);
+        Harness.Tap(Bg + "CanCashBtn");
+        Assert.Null(Harness.Find("Canvas/RotaryTable"));
         var rows = Options();
         Harness.Tap(Bg + "CheckCashBtn");
         Pop.Toast("请选择提现金额");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,12 @@ public class InviteTests
         Assert.False(rows[4].vaildImg.gameObject.activeSelf);
         Assert.Equal("0.80元", Harness.Text(Bg + "moneyTxt"));
         Assert.True(Harness.Until(() => Harness.Text(Bg + "Horse/horseTxt").Contains("邀请好友获得")), "no ticker");
+        // once the list has run out a new one is fetched, and the ticker goes on through it
+        var help = Harness.Find<HelpGetMoney>("Canvas/HelpGetMoney");
+        var first = Harness.Field<List<string>>(help, "list");
+        Assert.True(Engine.RunUntil(() => Harness.Field<List<string>>(help, "list") != first, 20), "no new list");
+        var next = Harness.Field<List<string>>(help, "list");
+        Assert.True(Engine.RunUntil(() => Harness.Text(Bg + "Horse/horseTxt") == next[1], 2.5f), "ticker stuck on the new list's first entry");
 
         Harness.Tap(Bg + "inviteBtn");
         Assert.True(Harness.Until(() => PlayerPrefs.GetInt("HelpGetMoneyTag") == 1), "share not counted");
