@@ -88,6 +88,7 @@ public class GodCash : MonoBehaviour
             SetupSubUI(model);
         }, (error) =>
         {
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
 

@@ -61,6 +61,7 @@ public class GodToast : MonoBehaviour
          {
              SetupSubUI(model);
          }, (error) => {
+             GameRoot.Instance.ShowNetWorkError(error);
          });
     }
 

@@ -37,7 +37,7 @@ public class LevelRedToast : MonoBehaviour
     }
     /// <summary>
     /// Starts at 2 and is overwritten by SetRate each time the arrow reaches a point, so the value
-    /// used is whichever point the arrow last reached.
+    /// quoted is whichever point the arrow last reached; PlayVideo claims the one it quoted.
     /// </summary>
     private int mul = 2;//领取倍数
 
@@ -67,12 +67,15 @@ public class LevelRedToast : MonoBehaviour
         // The claim uses whatever redType is current, so the caller must set it before showing
         // this popup.
         dic["type"] = GameRoot.Instance.redType;
+        // The model of an earlier pop-up is dropped, so a video claim before this one returns
+        // goes out without a mulSid.
+        MonoBaseMgr<GameManager>.Instance().cashModel = null;
         MonoBaseMgr<NetworkTool>.Instance().POST<RedCashModel>(HttpManager.URL_RED_PKG_RECEIVE, dic, delegate (string res, RedCashModel model)
         {
             SetupDataWithUI(model);
         }, delegate (string error)
         {
-
+            GameRoot.Instance.ShowNetWorkError(error);
         });
         StartCoroutine(ShowBanner());
         StartCoroutine(ShowCloseBtn());
@@ -102,8 +105,9 @@ public class LevelRedToast : MonoBehaviour
     {
 		BaseMgr<LSReportManager>.Instance().Report("pass_double_button_click");
 
-		// The toast quotes mul as it is at the click, but the arrow keeps moving while the video
-		// plays, so ReceiveData may send a different multiplier.
+		// The toast quotes mul as it is at the click, and that multiplier is claimed, though the
+		// arrow keeps moving while the video plays.
+		int promised = mul;
 		LSMutualManager.Ins.Toast("观看完整视频后将" + mul + "倍领取");
         LSRewardAd.Instance.showVideo(false, delegate (bool res)
         {
@@ -113,6 +117,7 @@ public class LevelRedToast : MonoBehaviour
                 // and network managers.
                 Loom.QueueOnMainThread((param) =>
                 {
+                    mul = promised;
                     ReceiveData();
                 }, null);
             }
@@ -155,6 +160,7 @@ public class LevelRedToast : MonoBehaviour
 			ExitAction();
 		}, delegate (string error)
 		{
+			GameRoot.Instance.ShowNetWorkError(error);
 		});
 	}
     private void SetupDataWithUI(RedCashModel model)

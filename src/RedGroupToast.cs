@@ -30,7 +30,8 @@ public class RedGroupToast : MonoBehaviour
     {
         BaseMgr<LSReportManager>.Instance().Report("vxgroup_open_button_video");
         BaseMgr<LSReportManager>.Instance().Report("vxgroup_redpacketopen_click");
-        // The button is disabled while the spin runs, and RequestData enables it again 2 s later.
+        // The button is disabled while the spin runs; RequestData enables it again 2 s after a
+        // watched video, and a video closed early enables it at once.
         openBtn.enabled = false;
         Vector3 toValue = new Vector3(0, 360, 0);
         openBtn.transform.DOLocalRotate(toValue, 1f, RotateMode.FastBeyond360).SetLoops(2).SetEase(Ease.Linear);
@@ -40,11 +41,10 @@ public class RedGroupToast : MonoBehaviour
                 {
                     StartCoroutine(RequestData());
                 }, null);
+            } else {
+                Loom.QueueOnMainThread((param) => { openBtn.enabled = true; }, null);
             }
         });
-        // This claim runs 2 s after the tap whether or not the video succeeds. A successful video
-        // starts a second claim.
-        StartCoroutine(RequestData());
     }
 
     IEnumerator RequestData()
@@ -76,6 +76,7 @@ public class RedGroupToast : MonoBehaviour
                 a.ShowModel(m);
             });
         }, (string error)=>{
+            GameRoot.Instance.ShowNetWorkError(error);
         });
     }
 

@@ -62,6 +62,7 @@ public class RedToast : MonoBehaviour {
 					Messenger.Broadcast (MessageEventDef.TimeRed.ToString ());
 				}
 			}, (string error) => {
+				GameRoot.Instance.ShowNetWorkError(error);
 			});			
 		}
 
@@ -156,6 +157,7 @@ public class RedToast : MonoBehaviour {
 				a.ShowModel(m1);
 			});
 		}, (string error) => {
+			GameRoot.Instance.ShowNetWorkError(error);
 			});			
     }
 

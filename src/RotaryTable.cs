@@ -60,7 +60,8 @@ public class RotaryTable : MonoBehaviour {
 
 	public void ClickVideo(){
 		LSReportManager.Instance().Report ("turntable_button_click");
-
+		// One spin per wheel: the button stays off unless the request fails.
+		rotaryBtn.enabled = false;
 		RequestData ();
 	}
 
@@ -74,6 +75,7 @@ public class RotaryTable : MonoBehaviour {
 		},(string error) => {
 			Debug.Log (error);	
 			GameRoot.Instance.ShowNetWorkError(error);
+			rotaryBtn.enabled = true;
 		});
 	}
 

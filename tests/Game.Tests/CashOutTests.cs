@@ -97,6 +97,9 @@ public class CashOutTests
         Assert.Empty(Harness.Exceptions);
         var main = wheel.mainImg.transform;
         Harness.Tap("Canvas/RotaryTable/BgImage/rotaryBtn");
+        // a second tap while it turns asks for no second prize
+        Harness.Tap("Canvas/RotaryTable/BgImage/rotaryBtn", 0.5f);
+        Assert.Null(Harness.Find("Canvas/TipsWindow/Text"));
         Harness.WaitFor("Canvas/TxtToast", 15);
         Engine.Run(0.5f);
         Assert.Null(Harness.Find("Canvas/RotaryTable"));

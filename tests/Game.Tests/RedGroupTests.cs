@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using AnyThinkAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -25,11 +26,19 @@ public class RedGroupTests
         Engine.Tap(reds[0].transform.Find("RedBtn").gameObject);
         Harness.WaitFor("Canvas/RedGroupToast");
         Engine.Run(0.5f);
+        // a video closed before its end claims nothing, and open can be tapped again
+        ATRewardedVideo.Instance.closeEarly = true;
+        Harness.Tap("Canvas/RedGroupToast/BgImage/openBtn", 3);
+        Assert.Null(Harness.Find("Canvas/PureRedToast"));
+        Assert.Equal(before, Balance());
+
         Harness.Tap("Canvas/RedGroupToast/BgImage/openBtn", 3);
         Harness.WaitFor("Canvas/PureRedToast");
         Assert.Null(Harness.Find("Canvas/RedGroupToast"));
-        Assert.StartsWith("红包+", Harness.Text("Canvas/PureRedToast/contentBg/moneyTxt"));
-        Assert.True(Balance() > before);
+        var award = Harness.Text("Canvas/PureRedToast/contentBg/moneyTxt");
+        Assert.StartsWith("红包+", award);
+        Engine.Run(1);
+        Assert.Equal(before + decimal.Parse(award.Substring(3), CultureInfo.InvariantCulture), Balance());
         Assert.Equal(2, Harness.Get("api/task/list")[3].GetProperty("status").GetInt32());
         Assert.Empty(Harness.Exceptions);
     }

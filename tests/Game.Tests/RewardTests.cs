@@ -25,6 +25,14 @@ public class RewardTests
         var award = Open(2, "RedToast");
         Assert.Equal("消除红包", Harness.Text("Canvas/RedToast/BgImage/MoneyToast"));
 
+        // a claim the server refuses shows its message and leaves the pop-up open
+        string token = AppConfig.Instance.token, uid = AppConfig.Instance.uid;
+        AppConfig.Instance.setTokenAndUid("expired", uid);
+        Harness.Tap("Canvas/RedToast/BgImage/GetBtn");
+        Pop.Toast("登录已失效");
+        Assert.NotNull(Harness.Find("Canvas/RedToast"));
+        AppConfig.Instance.setTokenAndUid(token, uid);
+
         Harness.Tap("Canvas/RedToast/BgImage/GetBtn", 0);
         var coins = Harness.Find("Canvas/FightWindow/LSCoinAnimation").transform;
         Assert.True(Harness.Until(() => coins.childCount > 0), "no coin flight");
