@@ -35,7 +35,7 @@ namespace Host
                     break;
                 // skip holds for the one command after it
                 if (line != "skip")
-                    ATRewardedVideo.Instance.closeEarly = Engine.secondNetworkCloseEarly = false;
+                    ATRewardedVideo.Instance.closeEarly = Engine.SecondNetworkCloseEarly = false;
             }
         }
 
@@ -52,7 +52,7 @@ namespace Host
                     // The viewer closes a reward video that the next command starts, of either ad
                     // network, before its end.
                     ATRewardedVideo.Instance.closeEarly = true;
-                    Engine.secondNetworkCloseEarly = true;
+                    Engine.SecondNetworkCloseEarly = true;
                     return true;
                 case "wait":
                     float seconds;

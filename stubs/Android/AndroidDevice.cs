@@ -20,8 +20,8 @@ namespace UnityEngine
                     UnitySendMessage("LoginWindow", "WxLoginWithCode", "code" + (++codeCounter) + Guid.NewGuid().ToString("N").Substring(0, 8) + "_" + WeChatUser);
                     break;
                 case "YlbShowVideo":
-                    UnitySendMessage("LSMutualManager", "YlbVideoResult", Engine.secondNetworkCloseEarly ? "0" : "1");
-                    Engine.secondNetworkCloseEarly = false;
+                    UnitySendMessage("LSMutualManager", "YlbVideoResult", Engine.SecondNetworkCloseEarly ? "0" : "1");
+                    Engine.SecondNetworkCloseEarly = false;
                     break;
             }
             return null;

@@ -43,7 +43,7 @@ namespace UnityEngine
         internal static void RaiseSceneLoading() => SceneLoading?.Invoke();
 
         /// <summary>The viewer closes the second ad network's next video before its end.</summary>
-        public static bool secondNetworkCloseEarly;
+        public static bool SecondNetworkCloseEarly;
 
         /// <summary>Thread-safe; runs on the main thread at the start of the next Step.</summary>
         public static void Post(Action a) { lock (postLock) posted.Add(a); }
