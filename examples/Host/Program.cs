@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using AnyThinkAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -33,9 +32,6 @@ namespace Host
                 Console.WriteLine("== " + line);
                 if (!Run(line))
                     break;
-                // skip holds for the one command after it
-                if (line != "skip")
-                    ATRewardedVideo.Instance.closeEarly = Engine.SecondNetworkCloseEarly = false;
             }
         }
 
@@ -49,10 +45,7 @@ namespace Host
                 case "quit":
                     return false;
                 case "skip":
-                    // The viewer closes a reward video that the next command starts, of either ad
-                    // network, before its end.
-                    ATRewardedVideo.Instance.closeEarly = true;
-                    Engine.SecondNetworkCloseEarly = true;
+                    Engine.CloseNextVideoEarly = true;
                     return true;
                 case "wait":
                     float seconds;

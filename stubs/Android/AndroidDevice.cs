@@ -20,8 +20,8 @@ namespace UnityEngine
                     UnitySendMessage("LoginWindow", "WxLoginWithCode", "code" + (++codeCounter) + Guid.NewGuid().ToString("N").Substring(0, 8) + "_" + WeChatUser);
                     break;
                 case "YlbShowVideo":
-                    UnitySendMessage("LSMutualManager", "YlbVideoResult", Engine.SecondNetworkCloseEarly ? "0" : "1");
-                    Engine.SecondNetworkCloseEarly = false;
+                    UnitySendMessage("LSMutualManager", "YlbVideoResult", Engine.CloseNextVideoEarly ? "0" : "1");
+                    Engine.CloseNextVideoEarly = false;
                     break;
             }
             return null;

@@ -1,6 +1,7 @@
 // Stand-in for the AnyThink rewarded-video API: a load is ready at once, a show plays through to the reward
-// unless the viewer closes it early.
+// unless the viewer closes it early (Engine.CloseNextVideoEarly).
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace AnyThinkAds.Api
 {
@@ -22,9 +23,6 @@ namespace AnyThinkAds.Api
 
         ATRewardedVideoListener listener;
         readonly ATPlacements placements = new ATPlacements();
-
-        // Stand-in only: the viewer closes the next shown video before its end, so it earns no reward.
-        public bool closeEarly;
 
         public void setListener(ATRewardedVideoListener listener)
         {
@@ -54,8 +52,8 @@ namespace AnyThinkAds.Api
             // The listener that was set for this show hears the whole play, even if a callback sets another.
             ATRewardedVideoListener l = listener;
             ATCallbackInfo info = new ATCallbackInfo();
-            bool watched = !closeEarly;
-            closeEarly = false;
+            bool watched = !Engine.CloseNextVideoEarly;
+            Engine.CloseNextVideoEarly = false;
             l.onRewardedVideoAdPlayStart(placementId, info);
             if (watched)
             {

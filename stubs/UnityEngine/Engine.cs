@@ -42,8 +42,8 @@ namespace UnityEngine
         public static event Action SceneLoading;
         internal static void RaiseSceneLoading() => SceneLoading?.Invoke();
 
-        /// <summary>The viewer closes the second ad network's next video before its end.</summary>
-        public static bool SecondNetworkCloseEarly;
+        /// <summary>The viewer closes the next reward video, of either ad network, before its end.</summary>
+        public static bool CloseNextVideoEarly;
 
         /// <summary>Thread-safe; runs on the main thread at the start of the next Step.</summary>
         public static void Post(Action a) { lock (postLock) posted.Add(a); }
@@ -145,6 +145,7 @@ namespace UnityEngine
             Screen.width = 1080;
             Screen.height = 1920;
             GUIUtility.systemCopyBuffer = "";
+            CloseNextVideoEarly = false;
             EventSystem.current = null;
         }
 

@@ -55,7 +55,7 @@ public class AdTests
     {
         Harness.Play();
         bool? got = null;
-        ATRewardedVideo.Instance.closeEarly = true;
+        Engine.CloseNextVideoEarly = true;
         LSRewardAd.Instance.showVideo(false, r => got = r);
         Assert.False(got);
 

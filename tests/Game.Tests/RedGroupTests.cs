@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using AnyThinkAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +26,7 @@ public class RedGroupTests
         Harness.WaitFor("Canvas/RedGroupToast");
         Engine.Run(0.5f);
         // a video closed before its end claims nothing, and open can be tapped again
-        ATRewardedVideo.Instance.closeEarly = true;
+        Engine.CloseNextVideoEarly = true;
         Harness.Tap("Canvas/RedGroupToast/BgImage/openBtn", 3);
         Assert.Null(Harness.Find("Canvas/PureRedToast"));
         Assert.Equal(before, Balance());
