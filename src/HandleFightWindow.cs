@@ -54,7 +54,7 @@ public class HandleFightWindow : BasePanel
     private List<CubeItem> destroyList = new List<CubeItem>();
     private CubeItem[,] itemArr;
     /// <summary>
-    /// Cycled through by clearVideoIdx to choose which "s_" clear sound plays. It wraps after 9
+    /// Cycled through by clearClipIdx to choose which "s_" clear sound plays. It wraps after 9
     /// entries.
     /// </summary>
     private int[] clearClipArr = new int[9] { 0, 1, 2, 0, 1, 3, 0, 1, 4 };
@@ -437,7 +437,7 @@ public class HandleFightWindow : BasePanel
                 cubeItem.xIndex = i;
                 var index = 5 - count + j;
                 cubeItem.yIndex = index;
-                var createOneIcon = RandomCount();
+                var createOneIcon = RandomIcon();
                 // 小概率生成与上一个个索引一致方块
                 if (IsRateSuc(otherRate))
                 {
@@ -463,7 +463,7 @@ public class HandleFightWindow : BasePanel
                     // skip this comparison.
                     while (true)
                     {
-                        createTwoIcon = RandomCount();
+                        createTwoIcon = RandomIcon();
                         if (cubeItem.yIndex > 1)
                         {
                             if (createTwoIcon != itemArr[cubeItem.xIndex, cubeItem.yIndex - 1].iconIndex)
@@ -630,14 +630,14 @@ public class HandleFightWindow : BasePanel
                 obj.GetComponent<RectTransform>().localPosition = pos;
                 obj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             }
-            if (clearVideoIdx >= 9)
+            if (clearClipIdx >= 9)
             {
-                clearVideoIdx = 0;
+                clearClipIdx = 0;
             }
-            int x = clearClipArr[clearVideoIdx];
+            int x = clearClipArr[clearClipIdx];
             GameRoot.Instance.PlayEffectAudio("s_" + x);
 
-            clearVideoIdx++;
+            clearClipIdx++;
             return true;
         }
         else
@@ -648,7 +648,7 @@ public class HandleFightWindow : BasePanel
 
     }
 
-    private int clearVideoIdx = 0;
+    private int clearClipIdx = 0;
 
     /// <summary>
     /// Specials clear their area no matter the type or the group size. Other specials in the area
@@ -808,7 +808,7 @@ public class HandleFightWindow : BasePanel
             {
                 if (w == 0 && h == 0)
                 {
-                    arr[w, h] = RandomCount();
+                    arr[w, h] = RandomIcon();
                 }
                 // 底层 左下两个方块  一定概率 两种
                 else if (w > 0 && h == 0)
@@ -823,7 +823,7 @@ public class HandleFightWindow : BasePanel
                         int newData;
                         do
                         {
-                            newData = RandomCount();
+                            newData = RandomIcon();
                         } while (newData == oldData);
 
                         arr[w, h] = newData;
@@ -842,7 +842,7 @@ public class HandleFightWindow : BasePanel
                         int newData;
                         do
                         {
-                            newData = RandomCount();
+                            newData = RandomIcon();
                         } while (newData == oldData);
 
                         arr[w, h] = newData;
@@ -857,7 +857,7 @@ public class HandleFightWindow : BasePanel
 
 
 
-    private int RandomCount()
+    private int RandomIcon()
     {
         // Returns 0..3, so only plain icons are produced here.
         return rd.Next(0, 4);

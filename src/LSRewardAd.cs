@@ -150,7 +150,7 @@ public class LSRewardAd : MonoBehaviour
             {
                 // No ad ready: the caller gets false at once, and a load starts for next time.
                 callback(false);
-                loadVideo((red) => { });
+                loadVideo((res) => { });
             }
         }
     }

@@ -31,7 +31,7 @@ public class MainBottomArea : MonoBehaviour
 		Messenger.AddListener(MessageEventDef.TimeRed.ToString(), RequestTimeRed);
 
 		badageObj.SetActive(false);
-		StartCoroutine(PlayFlyAnimation());
+		StartCoroutine(ShowBadge());
 
 	}
 
@@ -50,7 +50,7 @@ public class MainBottomArea : MonoBehaviour
 		});
 	}
 
-    IEnumerator PlayFlyAnimation()
+    IEnumerator ShowBadge()
     {
 		// Shows the badge after a random 60–119 s with a random count from 6 to 32; Random.Range
 		// with ints excludes the upper bound.
@@ -107,7 +107,7 @@ public class MainBottomArea : MonoBehaviour
 			res.CallBackAction(delegate()
 			{
 				// Restarts the random badge timer once the group center reports back.
-				StartCoroutine(PlayFlyAnimation());
+				StartCoroutine(ShowBadge());
 			});
 		});
 		badageObj.SetActive(false);

@@ -123,7 +123,7 @@ public class PhoneConvert : MonoBehaviour
 
     public void CashPhoneData()
     {
-        MonoBaseMgr<NetworkTool>.Instance().POST<RedCashResult>(HttpManager.URL_PHONE_EXCHANGE, null, (string ResMgr, RedCashResult model)=>{
+        MonoBaseMgr<NetworkTool>.Instance().POST<RedCashResult>(HttpManager.URL_PHONE_EXCHANGE, null, (string res, RedCashResult model)=>{
             GameRoot.Instance.ShowToast(model.msg);
          }, (string error)=>{
              GameRoot.Instance.ShowNetWorkError(error);

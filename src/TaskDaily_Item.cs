@@ -36,8 +36,8 @@ public class TaskDaily_Item : MonoBehaviour
             if (model.reference == 3)
             {
                 Debug.Log("播放激励视频");
-                LSRewardAd.Instance.showVideo(true,delegate(bool red) {
-                    if (!red) return;
+                LSRewardAd.Instance.showVideo(true,delegate(bool res) {
+                    if (!res) return;
                     Loom.QueueOnMainThread((param) => {
                         VideoReport();
                     }, null);
@@ -104,8 +104,8 @@ public class TaskDaily_Item : MonoBehaviour
             case 3:
                 //视频广告
                 Debug.Log("播放激励视频");
-                LSRewardAd.Instance.showVideo(true, delegate (bool red) {
-                    if (!red) return;
+                LSRewardAd.Instance.showVideo(true, delegate (bool res) {
+                    if (!res) return;
                     LSReportManager.Instance().GameReport("video",null,1, delegate (VideoResultModel model) {
                     });
                 });
