@@ -59,7 +59,7 @@ public class GameManager : MonoBaseMgr<GameManager>
         if (FightSubManager.Ins != null && FightSubManager.Ins != timedSub)
         {
             timedSub = FightSubManager.Ins;
-            FightSubManager.Ins.SetupGosShowTime();
+            FightSubManager.Ins.SetupGodShowTime();
         }
     }
 

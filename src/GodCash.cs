@@ -113,9 +113,9 @@ public class GodCash : MonoBehaviour
         }
         foreach (var item in model.caishenList)
         {
-            var rddItem = Instantiate(godCash_Item, godCash_Item.transform.parent).GetComponent<GodCash_Item>();
-            rddItem.Init(item);
-            rddItem.gameObject.SetActive(true);
+            var _item = Instantiate(godCash_Item, godCash_Item.transform.parent).GetComponent<GodCash_Item>();
+            _item.Init(item);
+            _item.gameObject.SetActive(true);
         }
     }
 

@@ -130,12 +130,12 @@ public class GodToast : MonoBehaviour
         });
     }
     /// <summary>
-    /// Every close path removes the banner and calls SetupGosShowTime before hiding.
+    /// Every close path removes the banner and calls SetupGodShowTime before hiding.
     /// </summary>
     void ExitAction()
     {
         LSBannerAd.Instance.removeBannerAd();
-        FightSubManager.Ins.SetupGosShowTime();
+        FightSubManager.Ins.SetupGodShowTime();
         GameRoot.Instance.Hide(gameObject);
     }
 }

@@ -147,9 +147,9 @@ public class HelpGetMoney : MonoBehaviour
         moneyTxt.text = model.desc;
         foreach (var item in model.list)
         {
-            var rddItem = Instantiate(subItem, subItem.transform.parent).GetComponent<HelpGetMoney_item>();
-            rddItem.Init(item);
-            rddItem.gameObject.SetActive(true);
+            var _item = Instantiate(subItem, subItem.transform.parent).GetComponent<HelpGetMoney_item>();
+            _item.Init(item);
+            _item.gameObject.SetActive(true);
         }
         // Pad to at least five rows with blank models; for example, 2 rewards produce 3 empty
         // rows.
@@ -157,10 +157,10 @@ public class HelpGetMoney : MonoBehaviour
         {
             for (int i = 0; i < 5 - model.list.Count; i++)
             {
-                var rddItem = Instantiate(subItem, subItem.transform.parent).GetComponent<HelpGetMoney_item>();
+                var _item = Instantiate(subItem, subItem.transform.parent).GetComponent<HelpGetMoney_item>();
                 InviteItemModel item = new InviteItemModel();
-                rddItem.Init(item);
-                rddItem.gameObject.SetActive(true);
+                _item.Init(item);
+                _item.gameObject.SetActive(true);
             }
         }
     }

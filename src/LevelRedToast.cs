@@ -20,7 +20,7 @@ public class LevelRedToast : MonoBehaviour
 
     public Text LossTxt;
 
-	Sequence quence;
+	Sequence sequence;
 
 	bool isPlayed;//是否看过视频
 
@@ -186,13 +186,13 @@ public class LevelRedToast : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 		float dur = 0.4f;
 		RateArrow.transform.position = points[0].position;
-		quence = DOTween.Sequence();
+		sequence = DOTween.Sequence();
 		Tween tween1 = RateArrow.transform.DOMove(points[1].position, dur).SetEase(Ease.Linear);
 		tween1.OnComplete(delegate ()
 		{
 			SetRate(3);
 		});
-		quence.Append(tween1);
+		sequence.Append(tween1);
 
 
 		Tween tween2 = RateArrow.transform.DOMove(points[2].position, dur).SetEase(Ease.Linear);
@@ -200,53 +200,53 @@ public class LevelRedToast : MonoBehaviour
 		{
 			SetRate(4);
 		});
-		quence.Append(tween2);
+		sequence.Append(tween2);
 
 		Tween tween3 = RateArrow.transform.DOMove(points[3].position, dur).SetEase(Ease.Linear);
 		tween3.OnComplete(delegate ()
 		{
 			SetRate(5);
 		});
-		quence.Append(tween3);
+		sequence.Append(tween3);
 
 		Tween tween4 = RateArrow.transform.DOMove(points[4].position, dur).SetEase(Ease.Linear);
 		tween4.OnComplete(delegate ()
 		{
 			SetRate(5);
 		});
-		quence.Append(tween4);
+		sequence.Append(tween4);
 
 		Tween tween5 = RateArrow.transform.DOMove(points[3].position, dur).SetEase(Ease.Linear);
 		tween5.OnComplete(delegate ()
 		{
 			SetRate(4);
 		});
-		quence.Append(tween5);
+		sequence.Append(tween5);
 
 		Tween tween6 = RateArrow.transform.DOMove(points[2].position, dur).SetEase(Ease.Linear);
 		tween6.OnComplete(delegate ()
 		{
 			SetRate(3);
 		});
-		quence.Append(tween6);
+		sequence.Append(tween6);
 
 		Tween tween7 = RateArrow.transform.DOMove(points[1].position, dur).SetEase(Ease.Linear);
 		tween7.OnComplete(delegate ()
 		{
 			SetRate(2);
 		});
-		quence.Append(tween7);
+		sequence.Append(tween7);
 
 		Tween tween8 = RateArrow.transform.DOMove(points[0].position, dur).SetEase(Ease.Linear);
 		tween8.OnComplete(delegate ()
 		{
 			SetRate(2);
 		});
-		quence.Append(tween8);
+		sequence.Append(tween8);
 
 		// -1 loops forever; the sequence is never killed here, so it runs until the object goes
 		// away.
-		quence.SetLoops(-1);
+		sequence.SetLoops(-1);
 	}
 
 	private void SetRate(int rate)

@@ -132,11 +132,11 @@ public class LoginWindow : MonoBehaviour
     public void WxLoginWithCode(string code)
     {
         Debug.Log("code = " + code);
-        BingWxLogin(code);
+        BindWxLogin(code);
 
     }
 
-    public void BingWxLogin(string code)
+    public void BindWxLogin(string code)
     {
         Debug.unityLogger.Log("WxCode" + code);
         Dictionary<string, object> jsonData = new Dictionary<string, object>();
@@ -151,7 +151,7 @@ public class LoginWindow : MonoBehaviour
             Debug.Log("####### openid = " + _wx.openid);
             if (_wx.access_token != null)
             {
-                BingWx(_wx);
+                BindWx(_wx);
             }
             else
             {
@@ -162,7 +162,7 @@ public class LoginWindow : MonoBehaviour
         });
     }
 
-    void BingWx(WxData wx)
+    void BindWx(WxData wx)
     {
         Dictionary<string, object> jsonData = new Dictionary<string, object>();
 

@@ -59,10 +59,10 @@ public class MainTopArea : BasePanel
 
     void PlayedRewardAndFullAction()
     {
-        StartCoroutine(ShowCahshenToast());
+        StartCoroutine(ShowCaishenToast());
     }
 
-    IEnumerator ShowCahshenToast()
+    IEnumerator ShowCaishenToast()
     {
         CastObj.gameObject.SetActive(true);
         yield return new WaitForSeconds(5);

@@ -162,19 +162,19 @@ public class PassCash : MonoBehaviour
         }
         else
         {
-            int tempInt = 0;
+            int idx = 0;
             foreach (var item in model.gameAwardVOS)
             {
-                if (tempInt < allItems.Count)
+                if (idx < allItems.Count)
                 {
-                    PassCash_item _item = allItems[tempInt];
+                    PassCash_item _item = allItems[idx];
                     item.left.plusStatus = model.plusStatus;
                     item.currentNum = model.currentNum;
                     _item.Init(item);
                 }
 
 
-                tempInt++;
+                idx++;
                 sumProgress++;
 
                 if (item.gameNum <= item.currentNum)

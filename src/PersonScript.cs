@@ -173,7 +173,7 @@ public class PersonScript : MonoBehaviour
         item.name = name;
         // Moved to the first sibling so it draws behind the existing UI children.
         item.transform.SetAsFirstSibling();
-        int desh = rd.Next(rule.dishesMin, rule.dishesMax + 1);
+        int dishesCount = rd.Next(rule.dishesMin, rule.dishesMax + 1);
 
         bool dish1 = dishParams["dish1"];
         bool dish2 = dishParams["dish2"];
@@ -210,7 +210,7 @@ public class PersonScript : MonoBehaviour
         {
             dishIdx = rd.Next(0, 4);
         }
-        item.GetComponent<RubyScript>().Init(flag, desh, dishIdx);
+        item.GetComponent<RubyScript>().Init(flag, dishesCount, dishIdx);
 
     }
 

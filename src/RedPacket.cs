@@ -166,13 +166,13 @@ public class RedPacket : MonoBehaviour {
 		});
 		//提现配置
 		MonoBaseMgr<NetworkTool>.Instance().GET<RedPacketModel>(HttpManager.URL_BANANCE_LIST, null, (string res, RedPacketModel model) => {
-			SetupSebUI(model);	
+			SetupSubUI(model);	
 		},(string error) => {
 			Debug.Log (error);	
 		});	
 	}
 
-	public void SetupSebUI(RedPacketModel model){
+	public void SetupSubUI(RedPacketModel model){
 		this.model = model;
 		balanceTxt.text = model.balance + "元";
 

@@ -30,7 +30,7 @@ public class RedPurePacket : MonoBehaviour
     {
         MonoBaseMgr<NetworkTool>.Instance().GET<RedPacketModel>(HttpManager.URL_BANANCE_LIST, null, (string res, RedPacketModel model) =>
         {
-            SetupSebUI(model);
+            SetupSubUI(model);
         }, (string error) =>
         {
             // On failure the error is only logged and the text keeps its earlier value.
@@ -38,7 +38,7 @@ public class RedPurePacket : MonoBehaviour
         });
     }
 
-    public void SetupSebUI(RedPacketModel model)
+    public void SetupSubUI(RedPacketModel model)
     {
         this.model = model;
         moneyTxt.text = model.balance + "元";
