@@ -95,8 +95,7 @@ public class GuideCanvas : MonoBehaviour
             isNext = true;
         });
 
-        GameObject gj = Resources.Load<GameObject>("Prefabs/Other/HoleMask");
-        HoleMask = GameObject.Instantiate(gj, GuideBg.transform);
+        HoleMask = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Other/HoleMask"), GuideBg.transform);
         HoleMask.name = "HoleMask";
         _holeMgr = HoleMask.GetComponent<HoleMgr>();
         _holeMgr.gameObject.SetActive(true);

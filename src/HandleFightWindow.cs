@@ -630,12 +630,11 @@ public class HandleFightWindow : BasePanel
                 obj.GetComponent<RectTransform>().localPosition = pos;
                 obj.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             }
-            if (clearClipIdx >= 9)
+            if (clearClipIdx >= clearClipArr.Length)
             {
                 clearClipIdx = 0;
             }
-            int x = clearClipArr[clearClipIdx];
-            GameRoot.Instance.PlayEffectAudio("s_" + x);
+            GameRoot.Instance.PlayEffectAudio("s_" + clearClipArr[clearClipIdx]);
 
             clearClipIdx++;
             return true;

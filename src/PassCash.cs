@@ -189,7 +189,7 @@ public class PassCash : MonoBehaviour
 
         // Share of tiers reached, e.g. 3 of 8 reached gives 0.375. An empty list gives 0/0, which
         // is NaN for floats.
-        float amount = (float)subProgress / (float)sumProgress;
+        float amount = (float)subProgress / sumProgress;
         Debug.Log("subpro = " + amount);
         StartCoroutine(ChangeScrollBar(amount));
 

@@ -89,8 +89,7 @@ public class PersonalCenter : MonoBehaviour
     public void CopyBtnAction(){
         if (homeInfo == null) return;
         GUIUtility.systemCopyBuffer = homeInfo.uid.ToString()??"";
-        string pasteContet = GUIUtility.systemCopyBuffer;
-        UnityEngine.Debug.Log("systemCopyBuffer = " + pasteContet);
+        UnityEngine.Debug.Log("systemCopyBuffer = " + GUIUtility.systemCopyBuffer);
         GameRoot.Instance.ShowToast("复制成功");
     }
 
@@ -101,8 +100,7 @@ public class PersonalCenter : MonoBehaviour
     public void ContactUsAction()
     {
         GUIUtility.systemCopyBuffer = MonoBaseMgr<GameManager>.Instance().appConfigModel.qq??"";
-        string pasteContet = GUIUtility.systemCopyBuffer;
-        UnityEngine.Debug.Log("systemCopyBuffer = " + pasteContet);
+        UnityEngine.Debug.Log("systemCopyBuffer = " + GUIUtility.systemCopyBuffer);
         GameRoot.Instance.ShowToast("QQ复制成功");
         BaseMgr<LSReportManager>.Instance().Report("setup_copyqq_click");
     }
@@ -113,8 +111,7 @@ public class PersonalCenter : MonoBehaviour
     public void WXGzhAction()
     {
         GUIUtility.systemCopyBuffer = MonoBaseMgr<GameManager>.Instance().appConfigModel.wxgzh??"";
-        string pasteContet = GUIUtility.systemCopyBuffer;
-        UnityEngine.Debug.Log("systemCopyBuffer = " + pasteContet);
+        UnityEngine.Debug.Log("systemCopyBuffer = " + GUIUtility.systemCopyBuffer);
         GameRoot.Instance.ShowToast("公众号复制成功");
         BaseMgr<LSReportManager>.Instance().Report("setup_copyvx_click");
     }
