@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 18: ad start-up, the reward video's network, interstitials, banner, clipboard invite code.</summary>
+/// <summary>Ad start-up, the reward video's network, interstitials, banner, clipboard invite code.</summary>
 public class AdTests
 {
     const string Closed = "onInterstitialAdClose :";

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 and 8: the cash-out pop-up (RedPacket, CashRecord) and the prize wheel.</summary>
+/// <summary>The cash-out pop-up (RedPacket, CashRecord) and the prize wheel.</summary>
 public class CashOutTests
 {
     const string Bg = "Canvas/RedPacket/BgImage/";
@@ -116,7 +116,7 @@ public class CashOutTests
     }
 }
 
-/// <summary>Steps the pop-up tests (jobs 7 to 16) share.</summary>
+/// <summary>Steps the pop-up tests share.</summary>
 static class Pop
 {
     /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine.Video;
 using Xunit;
 using static Host.Build;
 
-/// <summary>Job 19: star trail, coin flight, effect clean-up, underline, points, video texture, post effects.</summary>
+/// <summary>Star trail, coin flight, effect clean-up, underline, points, video texture, post effects.</summary>
 public class EffectsTests
 {
     [Fact]

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Host.Build;
 
-/// <summary>Job 20: the framework managers, through their own API.</summary>
+/// <summary>The framework managers, through their own API.</summary>
 public class FrameworkTests
 {
     public class Panel : BasePanel

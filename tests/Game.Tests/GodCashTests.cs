@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 9: the god of wealth (GodCash, GodCash_Item) opened from MainDeskArea.</summary>
+/// <summary>The god of wealth (GodCash, GodCash_Item) opened from MainDeskArea.</summary>
 public class GodCashTests
 {
     const string Bg = "Canvas/GodCash/BgImage/";

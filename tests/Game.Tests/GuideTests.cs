@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 17: the guide's four steps with holes, its end, and the flying heart.</summary>
+/// <summary>The guide's four steps with holes, its end, and the flying heart.</summary>
 public class GuideTests
 {
     const string Bg = "Canvas/FightWindow/GuideCanvas/GuideBg";

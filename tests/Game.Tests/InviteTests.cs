@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 12: invite friends (HelpGetMoney, HelpGetMoney_item, RankingHelp) opened from MainBottomArea.</summary>
+/// <summary>Invite friends (HelpGetMoney, HelpGetMoney_item, RankingHelp) opened from MainBottomArea.</summary>
 public class InviteTests
 {
     const string Bg = "Canvas/HelpGetMoney/BgImage/";

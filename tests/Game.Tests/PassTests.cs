@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10: the season pass (PassCash, PassCash_item) opened from MainDeskArea.</summary>
+/// <summary>The season pass (PassCash, PassCash_item) opened from MainDeskArea.</summary>
 public class PassTests
 {
     const string Bg = "Canvas/PassCash/BgImage/";

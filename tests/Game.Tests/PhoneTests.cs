@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 11: phone credit (PhonePacket, PhonePacket_item, PhoneConvert) opened from MainTopArea.</summary>
+/// <summary>Phone credit (PhonePacket, PhonePacket_item, PhoneConvert) opened from MainTopArea.</summary>
 public class PhoneTests
 {
     const string Bg = "Canvas/PhonePacket/BgImage/";

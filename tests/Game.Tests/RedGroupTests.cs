@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: the red-packet group (RedGroupCenter, RedGroup_item, RedGroupToast) opened from MainBottomArea.</summary>
+/// <summary>The red-packet group (RedGroupCenter, RedGroup_item, RedGroupToast) opened from MainBottomArea.</summary>
 public class RedGroupTests
 {
     const string Content = "Canvas/RedGroupCenter/BgImage/ScrollView/Content";

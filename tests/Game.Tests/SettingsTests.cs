@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 16: settings (PersonalCenter) opened from the avatar in MainTopArea.</summary>
+/// <summary>Settings (PersonalCenter) opened from the avatar in MainTopArea.</summary>
 public class SettingsTests
 {
     const string Bg = "Canvas/PersonalCenter/BgImage/";

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 14: daily tasks (TaskDaily, TaskDaily_Item); job 15: the timed red packet and the coupon
-/// (MainBottomArea, WMToast).
+/// Daily tasks (TaskDaily, TaskDaily_Item), the timed red packet and the coupon (MainBottomArea,
+/// WMToast).
 /// </summary>
 public class TaskTests
 {
