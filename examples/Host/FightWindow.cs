@@ -96,9 +96,9 @@ namespace Host
             var go = Go("Bottom", parent);
             var bottom = Add<MainBottomArea>(go);
             Text(go.transform, "LevelTxt", "第1关");
-            var time = Button(go.transform, "RedPackage", bottom, "TimeAward");
-            bottom.RedPackage = time.gameObject;
-            bottom.timeText = Text(time.transform, "timeText", "00:00");
+            var timedRed = Button(go.transform, "RedPackage", bottom, "TimeAward");
+            bottom.RedPackage = timedRed.gameObject;
+            bottom.timeText = Text(timedRed.transform, "timeText", "00:00");
             Button(go.transform, "CouponBtn", bottom, "ReceiveCoupon");
             var group = Button(go.transform, "GroupBtn", bottom, "WxRedPacket");
             bottom.badageObj = Go("badageObj", group.transform);
@@ -118,7 +118,7 @@ namespace Host
             person.points = new List<Transform>();
             var x = new[] { -700f, -200f, 200f, 700f };
             var names = new[] { "EnterPoint", "Seat1", "Seat2", "ExitPoint" };
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < names.Length; i++)
             {
                 var p = Go(names[i], go.transform).transform;
                 At(p, x[i], 300);
@@ -135,8 +135,7 @@ namespace Host
             go.transform.SetAsLastSibling();
             var fly = Add<FlyRoot>(go);
             fly.flyHeart = Go("flyHeart", go.transform, typeof(SkeletonGraphic));
-            var heart = Add<Button>(fly.flyHeart);
-            heart.onClick.AddPersistentListener(fly, "FlyHeaderAction");
+            Add<Button>(fly.flyHeart).onClick.AddPersistentListener(fly, "FlyHeaderAction");
             fly.flyHeart.SetActive(false);
             var pos = new[] { new Vector2(-400, 600), new Vector2(400, 500), new Vector2(300, -200),
                 new Vector2(-300, -300), new Vector2(-400, 200), new Vector2(-600, 800) };

@@ -23,8 +23,7 @@ namespace Host
             Resources.Register("Prefabs/UI/LoginWindow", () => Scenes.LoginWindow(null));
             foreach (var name in Customers)
             {
-                var n = name;
-                Resources.Register("Prefabs/Spine/" + n, () => Customer(n));
+                Resources.Register("Prefabs/Spine/" + name, () => Customer(name));
             }
             Resources.Register("Prefabs/Other/HoleMask", HoleMask);
             Resources.Register("Prefabs/Other/StarMove", StarMove);
@@ -80,8 +79,7 @@ namespace Host
         static GameObject CubeItem()
         {
             var go = Go("CubeItem", null, typeof(Image), typeof(Button), typeof(global::CubeItem));
-            var anim = Add<Animator>(go);
-            anim.runtimeAnimatorController = Animations(new AnimationClip("CubeItemAni", 0.4f));
+            Add<Animator>(go).runtimeAnimatorController = Animations(new AnimationClip("CubeItemAni", 0.4f));
             return go;
         }
 
@@ -133,8 +131,7 @@ namespace Host
             ctl.lightStar = Resources.Load<Sprite>("Images/Other/light_star");
             for (int i = 0; i < 5; i++)
             {
-                var star = Go("star" + i, go.transform, typeof(Image), typeof(TrailRenderer), typeof(global::StarMove));
-                star.SetActive(false);
+                Go("star" + i, go.transform, typeof(Image), typeof(TrailRenderer), typeof(global::StarMove)).SetActive(false);
             }
             return go;
         }

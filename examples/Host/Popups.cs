@@ -187,15 +187,15 @@ namespace Host
                 var view = Child(bg, "ScrollView").transform;
                 s.scrollBar = Scrollbar(view);
                 var content = Child(view, "Content").transform;
-                var txt = Add<RedGroup_item>(Go("txtItem", content));
-                txt.iconImg = Image(txt.transform, "iconImg");
-                txt.contentTxt = Text(txt.transform, "contentTxt");
-                s.txtItem = txt;
-                var img = Add<RedGroup_item>(Go("imgItem", content));
-                img.iconImg = Image(img.transform, "iconImg");
-                var red = Button(img.transform, "RedBtn", img, "ClickRedAction");
-                img.contentImgTxt = Text(red.transform, "contentImgTxt");
-                s.imgItem = img;
+                var txtItem = Add<RedGroup_item>(Go("txtItem", content));
+                txtItem.iconImg = Image(txtItem.transform, "iconImg");
+                txtItem.contentTxt = Text(txtItem.transform, "contentTxt");
+                s.txtItem = txtItem;
+                var imgItem = Add<RedGroup_item>(Go("imgItem", content));
+                imgItem.iconImg = Image(imgItem.transform, "iconImg");
+                var red = Button(imgItem.transform, "RedBtn", imgItem, "ClickRedAction");
+                imgItem.contentImgTxt = Text(red.transform, "contentImgTxt");
+                s.imgItem = imgItem;
                 Button(bg, "SpeakBtn", s, "ToastAction");
             });
 

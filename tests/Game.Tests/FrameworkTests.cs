@@ -113,10 +113,9 @@ public class FrameworkTests
         Harness.Reset();
         foreach (var name in new[] { "BagPanel", "ShopPanel" })
         {
-            var n = name;
-            Resources.Register("UI/Panels/" + n, () =>
+            Resources.Register("UI/Panels/" + name, () =>
             {
-                var go = Go(n, null, typeof(Panel));
+                var go = Go(name, null, typeof(Panel));
                 Button(go.transform, "OkBtn");
                 Text(go.transform, "Title", "背包");
                 return go;

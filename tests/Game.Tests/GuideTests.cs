@@ -19,7 +19,7 @@ public class GuideTests
         Assert.Equal(0, Harness.Find<Image>(Bg + "/HoleMask").material.GetInt("_HoleCount"));
         Assert.Null(Harness.Find(Heart));
         var areas = new[] { sub.TopBg, sub.ItemsBg, sub.DeskProgressBg };
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < areas.Length; i++)
         {
             Next();
             // a tap while the text is still typing does nothing

@@ -19,10 +19,10 @@ public class TaskTests
         return Pop.Rows<TaskDaily_Item>(List);
     }
 
-    static bool Shows(int row, string button) => Harness.Until(() =>
+    static bool Shows(int row, string sprite) => Harness.Until(() =>
     {
         var rows = Pop.Rows<TaskDaily_Item>(List);
-        return rows.Count == 6 && rows[row].itemBtn.image.sprite.name == button;
+        return rows.Count == 6 && rows[row].itemBtn.image.sprite.name == sprite;
     });
 
     static string Money() => Harness.Text("Canvas/PureRedToast/contentBg/moneyTxt");
