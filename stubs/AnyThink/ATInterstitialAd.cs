@@ -48,12 +48,12 @@ namespace AnyThinkAds.Api
             {
                 return;
             }
-            ATInterstitialAdListener l = listener;
+            ATInterstitialAdListener current = listener;
             ATCallbackInfo info = new ATCallbackInfo();
-            l.onInterstitialAdShow(placementId, info);
-            l.onInterstitialAdStartPlayingVideo(placementId, info);
-            l.onInterstitialAdEndPlayingVideo(placementId, info);
-            l.onInterstitialAdClose(placementId, info);
+            current.onInterstitialAdShow(placementId, info);
+            current.onInterstitialAdStartPlayingVideo(placementId, info);
+            current.onInterstitialAdEndPlayingVideo(placementId, info);
+            current.onInterstitialAdClose(placementId, info);
         }
     }
 }

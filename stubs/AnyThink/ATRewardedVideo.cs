@@ -50,17 +50,17 @@ namespace AnyThinkAds.Api
                 return;
             }
             // The listener that was set for this show hears the whole play, even if a callback sets another.
-            ATRewardedVideoListener l = listener;
+            ATRewardedVideoListener current = listener;
             ATCallbackInfo info = new ATCallbackInfo();
             bool watched = !Engine.CloseNextVideoEarly;
             Engine.CloseNextVideoEarly = false;
-            l.onRewardedVideoAdPlayStart(placementId, info);
+            current.onRewardedVideoAdPlayStart(placementId, info);
             if (watched)
             {
-                l.onRewardedVideoAdPlayEnd(placementId, info);
-                l.onReward(placementId, info);
+                current.onRewardedVideoAdPlayEnd(placementId, info);
+                current.onReward(placementId, info);
             }
-            l.onRewardedVideoAdPlayClosed(placementId, watched, info);
+            current.onRewardedVideoAdPlayClosed(placementId, watched, info);
         }
     }
 }

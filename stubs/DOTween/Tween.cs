@@ -175,7 +175,7 @@ namespace DG.Tweening
             float d = 0;
             foreach (Tween t in items)
             {
-                d += t is Tweener ? ((Tweener)t).FullDuration : ((Sequence)t).Duration() * Math.Max(t.loops, 1) + t.delay;
+                d += t is Tweener tweener ? tweener.FullDuration : ((Sequence)t).Duration() * Math.Max(t.loops, 1) + t.delay;
             }
             return d;
         }

@@ -295,14 +295,14 @@ namespace StandIn
             Api("GET", "lottery/list", c =>
             {
                 var list = new List<object>();
-                for (int i = 0; i < 8; i++) list.Add(Prize(i));
+                for (int i = 0; i < Prizes.GetLength(0); i++) list.Add(Prize(i));
                 return list;
             });
             Api("POST", "lottery/result", c =>
             {
                 User u = c.User;
                 if (u.LotteryProcess < 1) throw new ApiError(u.LotteryWait);
-                int id = s.Rng.Next(8);
+                int id = s.Rng.Next(Prizes.GetLength(0));
                 int type = Prizes[id, 0], num = Prizes[id, 1];
                 if (type == 1) { u.OfferSid = "o" + u.Uid + "_" + u.LotteryCount; u.OfferCents = num; u.OfferEnd = DateTime.UtcNow.AddSeconds(600); }
                 else if (type == 2) u.Balance += num;
@@ -318,8 +318,8 @@ namespace StandIn
             {
                 User u = c.User;
                 var list = new List<object>();
-                for (int l = 1; l <= User.MaxLevel; l++)
-                    list.Add(new { level = l, cents = User.CaishenCents[l - 1], status = l <= u.CaishenLevel ? 1 : 0, wdStatus = u.CaishenWd[l] ? 1 : 0, cashStr = Yuan(User.CaishenCents[l - 1]) });
+                for (int level = 1; level <= User.MaxLevel; level++)
+                    list.Add(new { level, cents = User.CaishenCents[level - 1], status = level <= u.CaishenLevel ? 1 : 0, wdStatus = u.CaishenWd[level] ? 1 : 0, cashStr = Yuan(User.CaishenCents[level - 1]) });
                 return new { caishenList = list, caishenProcess = u.CaishenProcess, caishenLevel = u.CaishenLevel, maxLevel = User.MaxLevel };
             });
             Api("POST", "caishen/wd", c =>
@@ -389,10 +389,10 @@ namespace StandIn
                 User u = c.User;
                 int today = u.SignedToday ? u.SignedDays : u.SignedDays + 1;
                 var list = new List<object>();
-                for (int d = 1; d <= 7; d++)
+                for (int d = 1; d <= User.SignAwards.Length; d++)
                 {
                     int status = d <= u.SignedDays ? 1 : (d == today ? 2 : 0);
-                    list.Add(new { id = d, awardNum = User.SignAwards[d - 1], awardType = 2, isToday = d == today ? 1 : 0, status, hasDouble = d == 7 ? 1 : 0 });
+                    list.Add(new { id = d, awardNum = User.SignAwards[d - 1], awardType = 2, isToday = d == today ? 1 : 0, status, hasDouble = d == User.SignAwards.Length ? 1 : 0 });
                 }
                 return new { receiveStatus = u.SignedToday ? 0 : 1, today, phoneBalance = Yuan(u.PhoneCents), signVOS = list };
             });

@@ -153,7 +153,7 @@ namespace StandIn
             VideosToday = LevelsToday = SharesToday = GroupToday = CaishenToday = 0;
             RecipeVideosLeft = RecipeVideos;
             TasksDone.Clear();
-            if (SignedDays >= 7 && LastSign != Today) SignedDays = 0;
+            if (SignedDays >= SignAwards.Length && LastSign != Today) SignedDays = 0;
         }
 
         public bool SignedToday { get { return LastSign == Today; } }
@@ -171,8 +171,8 @@ namespace StandIn
         {
             get
             {
-                for (int l = 1; l <= MaxLevel; l++)
-                    if (!CaishenWd[l]) return CaishenCents[l - 1];
+                for (int level = 1; level <= MaxLevel; level++)
+                    if (!CaishenWd[level]) return CaishenCents[level - 1];
                 return 0;
             }
         }

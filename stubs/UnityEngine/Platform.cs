@@ -51,7 +51,7 @@ namespace UnityEngine
         }
         static Store store;
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-        static Store S
+        static Store Data
         {
             get
             {
@@ -70,21 +70,21 @@ namespace UnityEngine
             store = null;
             try { File.Delete(FilePath); } catch (IOException) { }
         }
-        static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
+        static void Remove(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
 
-        public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; Save(); }
-        public static void SetString(string key, string value) { Remove(key); S.strings[key] = value ?? ""; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
+        public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; Save(); }
+        public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value ?? ""; Save(); }
+        public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static void DeleteKey(string key) { Remove(key); Save(); }
         public static void DeleteAll() { store = new Store(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
         }
     }
 
