@@ -124,15 +124,15 @@ public class PersonScript : MonoBehaviour
         {
             if (MonoBaseMgr<GameManager>.Instance().homeInfo != null && MonoBaseMgr<GameManager>.Instance().homeInfo.character != null)
             {
-                bool right = false;
+                bool unlocked = false;
                 foreach (var character in MonoBaseMgr<GameManager>.Instance().homeInfo.character)
                 {
                     if (character == "fupo")
                     {
-                        right = true;
+                        unlocked = true;
                     }
                 }
-                if (!right)
+                if (!unlocked)
                 {
                     name = "shuangmawei";
                 }
@@ -146,15 +146,15 @@ public class PersonScript : MonoBehaviour
         {
             if (MonoBaseMgr<GameManager>.Instance().homeInfo != null && MonoBaseMgr<GameManager>.Instance().homeInfo.character != null)
             {
-                bool right = false;
+                bool unlocked = false;
                 foreach (var character in MonoBaseMgr<GameManager>.Instance().homeInfo.character)
                 {
                     if (character == "laodaye")
                     {
-                        right = true;
+                        unlocked = true;
                     }
                 }
-                if (!right)
+                if (!unlocked)
                 {
                     name = "asian";
                 }
